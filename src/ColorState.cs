@@ -1,0 +1,8 @@
+public enum ColorState
+{
+    None = 0,
+    GREEN,
+    YELLOW,
+    GRAY,
+    HINT
+}

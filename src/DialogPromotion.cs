@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class DialogPromotion : MonoBehaviour
+{
+    public Sprite[] Items;
+    public Text title;
+    public Image icon;
+    string url;
+    public GameObject DialogProm;
+    int index;
+    bool firstLoad;
+    // Use this for initialization
+    void Start()
+    {
+        if (!firstLoad)
+        {
+            randomItem();
+            firstLoad = true;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    public void randomItem()
+    {
+        index = Random.Range(0, 4);
+        {
+            if (index == 0)
+            {
+                title.text = "Chotto Escape";
+                url = "com.garvedor.chotto.escape.cutrope" + "\r";
+                icon.sprite = Items[index];
+            }
+            else if (index == 1)
+            {
+                title.text = "Summer Wheelie bike";
+                url = "com.garvedor.Summer.wheelie.bike2" + "\r";
+                icon.sprite = Items[index];
+            }
+            else
+            {
+                title.text = "Knock Balls Halloween";
+                url = "com.garvedor.knockball.knock.balls.happy.halloween" + "\r";
+                icon.sprite = Items[2];
+            }
+        }
+        DialogProm.SetActive(true);
+    }
+
+    public void playNow()
+    {
+        Application.OpenURL("https://play.google.com/store/apps/details?id=" + url);
+    }
+    public void closePromotion()
+    {
+        Destroy(DialogProm);
+    }
+}

@@ -1,0 +1,3 @@
+public class DramaStepSetVO : DramaStepVO {
+    public DramaStepVO[] NextDramas;
+}

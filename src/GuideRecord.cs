@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GuideRecord
+{
+    public string GroupKey;
+    public int StepId;
+}

@@ -1,0 +1,30 @@
+/*
+ * Contract for one letter tile in the grid: its transform and size, clickability, colour, letter
+ * data, click listeners, tip display and disposal.
+ */
+using UnityEngine;
+using UnityEngine.Events;
+
+public interface ILetterCell
+{
+    RectTransform MyTransform { get; }
+
+    LetterInfo LetterInfo { get; }
+
+    int LetterIndex { get; set; }
+
+    void SetSize(Vector2 size);
+
+    void SetClickable(bool clickable);
+    void SetLetterColor(string htmlColor);
+
+    void SetLetter(LetterInfo info);
+
+    void RegisterListener(UnityAction action);
+
+    void UnregisterListener(UnityAction action);
+
+    void ShowTip();
+
+    void Dispose();
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class MonoSingleton<T> : MonoBehaviour
+	where T : MonoSingleton<T>
+{
+	public static T Instance { get; private set; }
+
+	protected virtual void Awake()
+	{
+		Instance = this as T;
+	}
+
+	protected virtual void OnDestroy()
+	{
+		Instance = null;
+	}
+}

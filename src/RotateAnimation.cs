@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class RotateAnimation : MonoBehaviour
+{
+    public float speed = -75f;
+
+    private float lastTime = 0;
+    private bool isCancled;
+    // Use this for initialization
+    void Start()
+    {
+        lastTime = Time.realtimeSinceStartup;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (isCancled)
+        {
+            return;
+        }
+        float timeOffset = Time.realtimeSinceStartup - lastTime;
+        transform.Rotate(transform.forward * (timeOffset * speed));
+        lastTime = Time.realtimeSinceStartup;
+    }
+
+    public void StopAnim()
+    {
+        isCancled = true;
+    }
+}

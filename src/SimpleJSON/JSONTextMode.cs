@@ -1,0 +1,11 @@
+/*
+ * Output formatting choice for JSON text; Compact is the zero default.
+ */
+namespace SimpleJSON
+{
+    public enum JSONTextMode
+    {
+        Compact,
+        Indent
+    }
+}

@@ -1,0 +1,70 @@
+using Core;
+using Reg;
+using Reg.Api;
+using Reg.Events;
+using System;
+
+public class VideoController
+{
+    public const string freehint = "free_coins";
+    public const string levelClear = "level_clear";
+    public const string chapterClear = "chapter_clear";
+    public const string luckyspin = "lucky_spin";
+    public const string shopad = "shopad";
+    public const string luckySpinNotify = "lucky_spin_notify";            //以下log key通知FL服务器
+    public const string welback = "welback";            //回归奖励
+
+    public static VideoController Instance { get; private set; } = new VideoController();
+
+    public VideoController()
+    {
+    }               //Make constructor be public
+
+    public void Setup()
+    {
+     
+    }   
+
+    public bool TryLookVideo(string sou)
+    {
+        bool result = false;
+        if (IsLoaded(sou))
+        {
+            result = true;
+            AdManager.Instance.ShowRewardVideo();
+        }
+        return result;
+    }
+
+    public bool IsLoaded(String sou)
+    {
+        bool result = false;
+        AppHintRewardAd instance = GetVideoInstance(sou);           
+        if (instance != null)
+        {
+            result = true;
+        }
+        return result;
+    }
+
+    private AppHintRewardAd GetVideoInstance(string sou)
+    {
+        AdManager.Instance.ShowRewardVideo();
+        return null;
+    }
+
+    void OnDestroy()
+    {
+
+    }
+
+    private void Init(AppHintRewardAd obj, AppEventType video_loaded, AppEventType video_rewarded, AppEventType video_closed, AppEventType video_clicked)
+    {
+
+    }
+
+    private void Destroy(AppHintRewardAd obj)
+    {
+       
+    }
+}
