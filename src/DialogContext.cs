@@ -38,3 +38,17 @@ public enum DialogType : int
 
     MaxCount
 }
+
+public class DialogContext
+{
+    public MessageTracking From { get; private set; }
+
+    public DialogContext(MessageTracking from)
+    {
+        From = from;
+    }
+
+    public DialogContext(string from) : this(from == null ? null : new MessageTracking(from))
+    {
+    }
+}

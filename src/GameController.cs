@@ -22,7 +22,7 @@ public class GameController : SceneBaseController<SceneContext>
 
         Reg.EventDispatcher.AddEventListener(AppEventType.EnterLevel, "OnEnterLevel", this);
         Reg.EventDispatcher.AddEventListener(AppEventType.Win, "OnWin", this);
-        this.gameView.Initialize(isEditor: false, messageTracking:this.sceneContext.MessageTracking);
+        this.gameView.Initialize(isSynopsis: this.sceneContext.BuildName == "Synopsis", messageTracking:this.sceneContext.MessageTracking);
         this.isEscapeFinish = CPlayerPrefs.GetBool("pref_key_escaped", false);
         this.successEscapeBg.gameObject.SetActive(this.isEscapeFinish);
     }
@@ -64,7 +64,7 @@ public class GameController : SceneBaseController<SceneContext>
     protected override void GoBack()
     {
         AdManager.Instance.ShowInterstitial();
-        SceneNavigator.GoHome(cleanHistory: false, transitionType: TransitionType.None);
+        SceneNavigator.GoHome(isFirstEnter: false, transitionType: TransitionType.None);
         UserBehaviorUtil.TrackUserBehavior("game", "back_key", true);
     }
 

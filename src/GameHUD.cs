@@ -117,7 +117,7 @@ public class GameHUD : MonoBehaviour
 
     private void OnBackClicked()
     {
-        SceneNavigator.GoHome(cleanHistory: false, transitionType: TransitionType.Flash);
+        SceneNavigator.GoHome(isFirstEnter: false, transitionType: TransitionType.Flash);
 
         SoundHelper.Button();
 

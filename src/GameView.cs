@@ -756,7 +756,7 @@ public class GameView : MonoBehaviour
         {
             // 1. reward
             int rewardNum = MonoSingleton<FreeCoinRewardUtil>.Instance.GetRewardNum();
-            AddDiamondsAnimate.AddDiamonds(rewardNum);
+            WrongWordAddDiaAnim.AddDiamonds(rewardNum);
             isFreeCoinRewarded = false;
             
             Reg.PlatformAPI.RecordFbAppEvent("free_reward_video");

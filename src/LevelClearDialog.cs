@@ -443,9 +443,9 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
     //Broadcast diamond anime
     private void PlayAddDiamondsAnim(int diamonds, TweenCallback callback = null)
     {
-        // Delegates to AddDiamondsAnimate. The callback is optional and runs when that animation
+        // Delegates to WrongWordAddDiaAnim. The callback is optional and runs when that animation
         // calls it.
-        AddDiamondsAnimate.AddDiamonds(diamonds, callback);
+        WrongWordAddDiaAnim.AddDiamonds(diamonds, callback);
     }
     //Try to display the ad
     private void TryShowAd()

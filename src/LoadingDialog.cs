@@ -13,7 +13,7 @@ public class LoadingDialog : DialogBase {
 
 	public static void StartLoading() {
 		if (null == instance) {
-			DialogManager.ShowDialog(DialogType.LoadingDialog);
+			DialogManager.ShowDialog(DialogType.LoadingDialog, null);
 		}
 	}
 

@@ -426,7 +426,7 @@ public class LuckySpinDialog : DialogBase<DialogContext>
 
 	void AddDiamonds(int diamonds, int multiplier = 1)
 	{
-		AddDiamondsAnimate.AddDiamonds(diamonds * multiplier);
+		WrongWordAddDiaAnim.AddDiamonds(diamonds * multiplier);
 	}
 
 	void AddDiamondsWithAds(int diamonds, int multiplier, LuckySpinResult spinResult)

@@ -8,6 +8,11 @@ public class MonoSingleton<T> : MonoBehaviour
 	protected virtual void Awake()
 	{
 		Instance = this as T;
+		OnInit();
+	}
+
+	protected virtual void OnInit()
+	{
 	}
 
 	protected virtual void OnDestroy()

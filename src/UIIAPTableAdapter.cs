@@ -1,7 +1,6 @@
 /*
  * SKU kinds, with Invalid as the zero default, and display states Normal, Hot and Best.
  */
-using GameEntity;
 using UnityEngine;
 using UnityEngine.UI;
 

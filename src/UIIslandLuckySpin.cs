@@ -3,7 +3,6 @@
  * so reordering members keeps each value; LuckySpinState orders the popup's lifecycle.
  */
 using DG.Tweening;
-using Page;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

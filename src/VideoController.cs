@@ -1,7 +1,4 @@
-using Core;
-using Reg;
-using Reg.Api;
-using Reg.Events;
+using static Reg;
 using System;
 
 public class VideoController

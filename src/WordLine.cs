@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Reg.Events;
-using Reg.Ads;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -125,6 +123,6 @@ public class WordLine : MonoBehaviour
         }
         cell.ShowTip();
         Reg.EventDispatcher.DispatchEvent<int>(AppEventType.MoveNextGuide, (int)GuideModule.OperatingTipsClicked);
-        UserBehaviorUtil.TrackUserBehavior("game", UserBehaviorType.TapClue, true);
+        UserBehaviorUtil.TrackUserBehavior("game", PageEventName.EVENT_TAP_CLUE, true);
     }
 }
