@@ -51,4 +51,9 @@ public class DialogContext
     public DialogContext(string from) : this(from == null ? null : new MessageTracking(from))
     {
     }
+
+    public void SetFrom(MessageTracking from)
+    {
+        From = from;
+    }
 }
