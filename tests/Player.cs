@@ -22,6 +22,8 @@ public abstract class Player : IDisposable
     {
         var output = new StringWriter();
         HeadlessPlayer.Reset();
+        // A new start is a new process: the game's event hub keeps no listener of the old objects.
+        Reg.EventDispatcher.RemoveAllEventListeners();
         HeadlessPlayer.Output = output;
         HeadlessPlayer.Start("Launch");
         return output.ToString();
