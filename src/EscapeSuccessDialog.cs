@@ -26,6 +26,7 @@ public class EscapeSuccessDialog : DialogBase<DramaContext> {
     }
 
     private void OnContinueClicked() {
+        CPlayerPrefs.SetBool(PrefKeys.PREF_KEY_ESCAPED, true);
         this.Close();
         var from = dialogContext.From;
         LevelClearDialogContext context = new LevelClearDialogContext(dialogContext.CurrentLevelOrder, GameData.IsLastLevel(dialogContext.CurrentLevelOrder), from);
