@@ -15,34 +15,9 @@ public class HelpTests : Player
     // Starts the game at a saved level with diamonds (and, unless asked, the colour-click guide done), and plays.
     private string PlayAt(int level, int diamonds = 0, bool colourGuideDone = true)
     {
-        File.WriteAllText(Path.Combine(SaveFolder, "prefs.json"),
-            "{\"ints\":{\"current_level\":" + level + ",\"user_diamond_count\":" + diamonds + ",\"color_click_guide_done\":" + (colourGuideDone ? 1 : 0) + "}}");
-        Restart();
+        StartWith("\"current_level\":" + level + ",\"user_diamond_count\":" + diamonds + ",\"color_click_guide_done\":" + (colourGuideDone ? 1 : 0));
         return Run("wait 1", "tap Play", "wait 2", "screen");
     }
-
-    // Each shown object whose path holds name, with what it and the lines under it show.
-    private static List<string> Objects(string screen, string name)
-    {
-        var lines = screen.Split('\n');
-        var result = new List<string>();
-        for (int i = 0; i < lines.Length; i++)
-        {
-            int at = lines[i].IndexOf(name);
-            if (at < 0) continue;
-            int indent = lines[i].Length - lines[i].TrimStart().Length;
-            var block = lines[i].Substring(at);
-            for (int j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > indent; j++)
-                block += " " + lines[j].Trim();
-            result.Add(block);
-        }
-        return result;
-    }
-
-    private static string Letters(IEnumerable<string> objects) =>
-        string.Concat(objects.Select(x => Regex.Match(x, "Letter <(.)>").Groups[1].Value));
-
-    private static string Control(string shown) => Regex.Match(shown, @"\[(\d+)").Groups[1].Value;
 
     private string Tiles() => Letters(Objects(Run("screen"), "LetterBox(Clone)"));
 
@@ -50,18 +25,6 @@ public class HelpTests : Player
 
     private static string Colours(string screen) =>
         string.Join(" ", Objects(screen, "LetterImageCell(Clone)").Select(x => Regex.Match(x, "<cell_(\\w+)>").Groups[1].Value));
-
-    // Taps the letter tiles of word in turn; returns what was printed.
-    private string Type(string word)
-    {
-        var printed = "";
-        foreach (var letter in word)
-        {
-            var tile = Objects(Run("screen"), "LetterBox(Clone)").First(x => x.Contains("Letter <" + letter + ">"));
-            printed += Run("tap " + Control(tile));
-        }
-        return printed;
-    }
 
     // The tap of the n-th clue cell (0 first) of the shown clue lines.
     private string TapClue(int n) => Run("tap " + Control(Objects(Run("screen"), "LetterImageCell(Clone)")[n]));

@@ -8,39 +8,6 @@ using Xunit;
 /// </summary>
 public class LevelFlowTests : Player
 {
-    // Each shown object whose path ends in name, with what it and the lines under it show.
-    private static List<string> Objects(string screen, string name)
-    {
-        var lines = screen.Split('\n');
-        var result = new List<string>();
-        for (int i = 0; i < lines.Length; i++)
-        {
-            int at = lines[i].IndexOf(name);
-            if (at < 0) continue;
-            int indent = lines[i].Length - lines[i].TrimStart().Length;
-            var block = lines[i].Substring(at);
-            for (int j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > indent; j++)
-                block += " " + lines[j].Trim();
-            result.Add(block);
-        }
-        return result;
-    }
-
-    private static string Letters(IEnumerable<string> objects) =>
-        string.Concat(objects.Select(x => Regex.Match(x, "Letter <(.)>").Groups[1].Value));
-
-    private static string Control(string shown) => Regex.Match(shown, @"\[(\d+)").Groups[1].Value;
-
-    // Taps the letter tiles of word in turn.
-    private void Type(string word)
-    {
-        foreach (var letter in word)
-        {
-            var tile = Objects(Run("screen"), "LetterBox(Clone)").First(x => x.Contains("Letter <" + letter + ">"));
-            Run("tap " + Control(tile));
-        }
-    }
-
     private string Play() => Run("tap Play", "wait 2", "screen");
 
     private void ClearLevelOne()

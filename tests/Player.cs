@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +41,48 @@ public abstract class Player : IDisposable
             HeadlessPlayer.Execute(command);
         }
         return output.ToString();
+    }
+
+    // Starts again with these saved prefs, e.g. "\"current_level\":5".
+    protected void StartWith(string ints)
+    {
+        File.WriteAllText(Path.Combine(SaveFolder, "prefs.json"), "{\"ints\":{" + ints + "}}");
+        Restart();
+    }
+
+    // Each shown object whose path holds name, with what it and the lines under it show.
+    protected static List<string> Objects(string screen, string name)
+    {
+        var lines = screen.Split('\n');
+        var result = new List<string>();
+        for (int i = 0; i < lines.Length; i++)
+        {
+            int at = lines[i].IndexOf(name);
+            if (at < 0) continue;
+            int indent = lines[i].Length - lines[i].TrimStart().Length;
+            var block = lines[i].Substring(at);
+            for (int j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > indent; j++)
+                block += " " + lines[j].Trim();
+            result.Add(block);
+        }
+        return result;
+    }
+
+    protected static string Letters(IEnumerable<string> objects) =>
+        string.Concat(objects.Select(x => Regex.Match(x, "Letter <(.)>").Groups[1].Value));
+
+    protected static string Control(string shown) => Regex.Match(shown, @"\[(\d+)").Groups[1].Value;
+
+    // Taps the letter tiles of word in turn; returns what was printed.
+    protected string Type(string word)
+    {
+        var printed = "";
+        foreach (var letter in word)
+        {
+            var tile = Objects(Run("screen"), "LetterBox(Clone)").First(x => x.Contains("Letter <" + letter + ">"));
+            printed += Run("tap " + Control(tile));
+        }
+        return printed;
     }
 
     public void Dispose()

@@ -11,20 +11,8 @@ public class StoryTests : Player
     // Starts again with the given level to play and the one before it passed.
     private void StartAt(int level)
     {
-        File.WriteAllText(Path.Combine(SaveFolder, "prefs.json"),
-            "{\"ints\":{\"current_level\":" + level + ",\"max_passed_level\":" + (level - 1) + "},\"strings\":{}}");
-        Restart();
+        StartWith("\"current_level\":" + level + ",\"max_passed_level\":" + (level - 1));
         Run("wait 1");
-    }
-
-    // Taps the word's letters on the tiles that the screen shows.
-    private void Type(string word)
-    {
-        var tiles = Regex.Matches(Run("screen"), @"LetterBox\(Clone\) \[(\d+)\].*\n\s*Letter <(\w)>");
-        foreach (var letter in word)
-        {
-            Run("tap " + tiles.First(m => m.Groups[2].Value == letter.ToString()).Groups[1].Value);
-        }
     }
 
     // Screens every 0.2 s for the given time.
