@@ -84,6 +84,7 @@ public class CaptainSayingDialog : DialogBase<CaptainSayingDialogContext>
         tweener.OnComplete(() =>
         {
             Action callback = dialogContext.Callback;
+            DidClose();
             if (null != callback)
             {
                 callback();

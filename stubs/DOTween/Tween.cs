@@ -203,6 +203,9 @@ namespace DG.Tweening
                 GameObject go = new GameObject("[Tweens]");
                 DontDestroyOnLoad(go);
                 runner = go.AddComponent<TweenRunner>();
+                // Tweens advance ahead of the behaviours' Update, whenever the runner was made.
+                Engine.behaviours.Remove(runner);
+                Engine.behaviours.Insert(0, runner);
             }
             live.Add(t);
         }
