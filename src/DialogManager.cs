@@ -75,6 +75,10 @@ public class DialogManager {
                     dialogQueue.RemoveAt(dialogQueue.Count - 1);
                     --topIndex;
                     dialog.OnEscapeClose();
+                    var currentDialog = DialogManager.GetCurrentDialog();
+                    if (null != currentDialog) {
+                        currentDialog.OnRestore();
+                    }
                 }
                 return true;
             }

@@ -192,4 +192,14 @@ public class DialogTests : Player
         Assert.Contains("Day \"1\"", screen);
         Assert.DoesNotContain("LetterBox", screen);
     }
+
+    [Fact]
+    public void BackOnAStackedDialogShowsTheOneBelow()
+    {
+        Run("tap Settings", "wait 1", "tap RateUs", "wait 1");
+        var screen = Run("back", "wait 1", "screen");
+        Assert.DoesNotContain("RateUsDialog", screen);
+        Assert.Contains("SettingsDialog(Clone)", screen);
+        Assert.DoesNotContain("SettingsDialog", Run("back", "wait 1", "screen"));
+    }
 }
