@@ -121,7 +121,7 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration)
         {
-            return To(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration, (a, b, p) => a + (b - a) * p);
+            return Vector(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration)
@@ -156,7 +156,7 @@ namespace DG.Tweening
         }
 
         // Stops the tweens playing on this transform (completing them first when asked).
-        public static void DOKill(this Transform t, bool complete = false)
+        public static void DOKill(this Transform t, bool complete)
         {
             TweenRunner.KillTarget(t, complete);
         }

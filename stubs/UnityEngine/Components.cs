@@ -3,7 +3,7 @@
 namespace UnityEngine
 {
     // Screen and world coordinates are the same here.
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         public static Camera main
         {
@@ -12,7 +12,7 @@ namespace UnityEngine
                 foreach (var root in Engine.roots)
                 {
                     var cam = root.GetComponentInChildren<Camera>();
-                    if (cam != null && cam.enabled) return cam;
+                    if (cam != null) return cam;
                 }
                 return null;
             }
@@ -22,7 +22,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
-    public class Canvas : Behaviour
+    public class Canvas : Component
     {
         [SerializeField] bool m_OverrideSorting;
         [SerializeField] string m_SortingLayerName = "Default";
@@ -30,13 +30,13 @@ namespace UnityEngine
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
     }
 
-    public class CanvasGroup : Behaviour
+    public class CanvasGroup : Component
     {
         [SerializeField] float m_Alpha = 1f;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         [SerializeField] float m_Volume = 1f;
         [SerializeField] internal AudioClip clip;
@@ -57,7 +57,7 @@ namespace UnityEngine
     }
 
     // No clips exist: Play records the state that would be playing.
-    public class Animator : Behaviour
+    public class Animator : Component
     {
         [SerializeField] RuntimeAnimatorController m_Controller;
         internal string state;
@@ -67,8 +67,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool playing;
-        public void Play() => playing = true;
-        public void Stop() => playing = false;
+        public void Play() { }
+        public void Stop() { }
     }
 }

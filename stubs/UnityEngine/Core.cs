@@ -1,5 +1,5 @@
 // Stands in for the engine's object model: Object (with its null for destroyed objects), GameObject,
-// Component, Transform, RectTransform, Behaviour, MonoBehaviour, ScriptableObject and the attributes.
+// Component, Transform, RectTransform, MonoBehaviour, ScriptableObject and the attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public class Object
     {
@@ -36,14 +36,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroy = true;
-        }
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).dontDestroy = true;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static Object Instantiate(Object original) => Views.Instantiate(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)Views.Instantiate(original);
     }
 
     public sealed class GameObject : Object
@@ -52,7 +47,7 @@ namespace UnityEngine
         internal bool active = true, dontDestroy, offstage;
         internal int scene = -1;
 
-        public GameObject(string name = "New Game Object") : this(name, false) { }
+        public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool offstage)
         {
@@ -107,26 +102,16 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool found = false;
             foreach (var c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) found |= Engine.Message(mb, methodName, value, value != null);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Message(mb, methodName, value, true);
         }
 
-        internal void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        internal void BroadcastMessage(string methodName)
         {
-            bool found = false;
-            void Walk(GameObject go)
-            {
-                if (!go.activeInHierarchy || go.destroyed) return;
-                foreach (var c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && !mb.destroyed) found |= Engine.Message(mb, methodName, value, value != null);
-                foreach (var child in go.transform.children.ToArray()) Walk(child.gameObject);
-            }
-            Walk(this);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            if (!activeInHierarchy) return;
+            foreach (var c in components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Message(mb, methodName);
+            foreach (var child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName);
         }
 
     }
@@ -137,7 +122,7 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public Transform transform => go.transform;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName);
     }
 
     public class Transform : Component
@@ -149,7 +134,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         internal Transform parent => parentTransform;
-        internal Transform root => parentTransform == null ? this : parentTransform.root;
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -229,7 +213,6 @@ namespace UnityEngine
         public enum Axis { Horizontal, Vertical }
 
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
-        [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -237,7 +220,7 @@ namespace UnityEngine
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Rect rect => new Rect(-m_SizeDelta.x * m_Pivot.x, -m_SizeDelta.y * m_Pivot.y, m_SizeDelta.x, m_SizeDelta.y);
+        public Rect rect => new Rect { width = m_SizeDelta.x };
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
@@ -245,30 +228,11 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
+    public class MonoBehaviour : Component
     {
-        [SerializeField] bool m_Enabled = true;
-        internal bool onEnableCalled;
+        internal bool awoken, started, onEnableCalled;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set
-            {
-                if (value == m_Enabled) return;
-                m_Enabled = value;
-                if (go != null && go.activeInHierarchy) { if (value) Engine.Enable(this); else Engine.Disable(this); }
-            }
-        }
-
-        internal bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
-    }
-
-    public class MonoBehaviour : Behaviour
-    {
-        internal bool awoken, started;
-
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
         public static void print(object message) => Debug.Log(message);

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 
@@ -76,24 +75,20 @@ namespace UnityEngine
             return fieldCache[type] = list.ToArray();
         }
 
-        internal static object New(Type t)
-        {
-            try { return Activator.CreateInstance(t, true); }
-            catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }
-        }
+        internal static object New(Type t) => Activator.CreateInstance(t, true);
 
         // Arrays and lists left null become empty; [Serializable] class fields get a new instance.
-        internal static void InitDefaults(object obj, int depth = 0)
+        internal static void InitDefaults(object obj)
         {
             foreach (var f in Fields(obj.GetType()))
             {
-                if (f.GetValue(obj) != null || depth > 8) continue;
+                if (f.GetValue(obj) != null) continue;
                 var t = f.FieldType;
                 if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
                 else if (ElementType(t) != null || IsByValue(t))
                 {
                     var v = New(t);
-                    if (IsByValue(t)) InitDefaults(v, depth + 1);
+                    if (IsByValue(t)) InitDefaults(v);
                     f.SetValue(obj, v);
                 }
             }
@@ -109,12 +104,10 @@ namespace UnityEngine
         internal static object Read(JsonElement json, Type t, object existing, ValueReader reader)
         {
             if (reader != null && reader(json, t, existing, out var custom)) return custom;
-            if (json.ValueKind == JsonValueKind.Null) return t.IsValueType ? existing : null;
-            if (t == typeof(string)) return json.ValueKind == JsonValueKind.String ? json.GetString() : json.GetRawText();
-            if (t == typeof(bool)) return json.ValueKind == JsonValueKind.Number ? json.GetDouble() != 0 : json.GetBoolean();
+            if (t == typeof(string)) return json.GetString();
+            if (t == typeof(bool)) return json.GetBoolean();
             if (t.IsEnum) return json.ValueKind == JsonValueKind.String ? Enum.Parse(t, json.GetString(), true) : Enum.ToObject(t, json.GetInt64());
-            if (t.IsPrimitive)
-                return Convert.ChangeType(json.ValueKind == JsonValueKind.String ? json.GetString() : json.GetRawText(), t, CultureInfo.InvariantCulture);
+            if (t.IsPrimitive) return Convert.ChangeType(json.GetRawText(), t, CultureInfo.InvariantCulture);
             if (t == typeof(Color) && json.ValueKind == JsonValueKind.String)
                 return ColorUtility.TryParseHtmlString(json.GetString(), out var c) ? c : existing;
             var e = ElementType(t);

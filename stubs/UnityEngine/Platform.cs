@@ -72,8 +72,8 @@ namespace UnityEngine
 
         internal static void Reset() => store = null;
 
-        public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
+        public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static void SetInt(string key, int value) { Data.strings.Remove(key); Data.ints[key] = value; Save(); }
         public static void SetString(string key, string value) { Data.ints.Remove(key); Data.strings[key] = value; Save(); }

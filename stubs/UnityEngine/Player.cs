@@ -29,7 +29,6 @@ namespace UnityEngine
             Engine.Reset();
             Views.Reset();
             PlayerPrefs.Reset();
-            AudioListener.volume = 1f;
             quitRequested = false;
         }
 
@@ -52,7 +51,7 @@ namespace UnityEngine
         public static bool Execute(string line)
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#")) return true;
+            if (words.Length == 0) return true;
             float number = 0;
             bool hasNumber = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
             switch (words[0])
@@ -68,9 +67,8 @@ namespace UnityEngine
                     break;
                 case "tap" when words.Length > 1:
                 case "slide" when words.Length > 2 && hasNumber:
-                    string key = words[0] == "tap" ? string.Join(" ", words.Skip(1)) : words[1];
-                    var target = Find(key);
-                    if (target == null) { Output.WriteLine("no control " + key); return true; }
+                    var target = Find(words[1]);
+                    if (target == null) { Output.WriteLine("no control " + words[1]); return true; }
                     Tap(target, words[0] == "slide", number);
                     break;
                 default:
@@ -100,7 +98,7 @@ namespace UnityEngine
                 foreach (var h in go.GetComponents<IPointerDownHandler>()) Engine.Guard(() => h.OnPointerDown(data));
             foreach (var h in go.GetComponents<IPointerUpHandler>()) Engine.Guard(() => h.OnPointerUp(data));
             var button = go.GetComponent<Button>();
-            if (!slide && button != null && button.isActiveAndEnabled && button.interactable) Engine.Guard(() => button.onClick.Invoke());
+            if (!slide && button != null && go.activeInHierarchy && button.interactable) Engine.Guard(() => button.onClick.Invoke());
             Frame();
         }
 
@@ -110,7 +108,7 @@ namespace UnityEngine
             Engine.roots.Where(r => r.scene == Engine.scene).Concat(Engine.roots.Where(r => r.scene != Engine.scene)).ToList();
 
         static bool IsControl(GameObject go) =>
-            go.GetComponent<Button>() is Button b && b.enabled || go.GetComponent<Slider>() is Slider s && s.enabled
+            go.GetComponent<Button>() != null || go.GetComponent<Slider>() != null
             || go.GetComponent<IPointerDownHandler>() != null || go.GetComponent<IPointerUpHandler>() != null;
 
         static List<GameObject> Controls()
@@ -130,7 +128,7 @@ namespace UnityEngine
         {
             var controls = Controls();
             if (int.TryParse(key, out int n)) return n >= 1 && n <= controls.Count ? controls[n - 1] : null;
-            return controls.FirstOrDefault(c => c.name == key) ?? controls.FirstOrDefault(c => string.Equals(c.name, key, StringComparison.OrdinalIgnoreCase));
+            return controls.FirstOrDefault(c => c.name == key);
         }
 
         static string Num(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
@@ -142,13 +140,13 @@ namespace UnityEngine
             {
                 switch (c)
                 {
-                    case Text t when t.enabled && t.text.Length > 0: parts.Add("\"" + t.text.Replace("\n", "\\n") + "\""); break;
-                    case Image i when i.enabled:
+                    case Text t when t.text.Length > 0: parts.Add("\"" + t.text.Replace("\n", "\\n") + "\""); break;
+                    case Image i:
                         if (i.sprite) parts.Add("<" + i.sprite.name + ">");
                         if (i.color != Color.white) parts.Add(i.color.ToString());
                         break;
-                    case Slider s when s.enabled: parts.Add("slider " + Num(s.value)); break;
-                    case CanvasGroup g when g.enabled && g.alpha < 1: parts.Add("alpha " + Num(g.alpha)); break;
+                    case Slider s: parts.Add("slider " + Num(s.value)); break;
+                    case CanvasGroup g when g.alpha < 1: parts.Add("alpha " + Num(g.alpha)); break;
                     case AudioSource a when a.isPlaying: parts.Add("playing <" + (a.clip ? a.clip.name : "") + ">"); break;
                     case Animator a when a.state != null: parts.Add("anim " + a.state); break;
                 }

@@ -1,5 +1,5 @@
 // Stands in for the engine's runtime: the frame loop on one simulated clock (Time), the messages
-// (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit),
+// (Awake, OnEnable, Start, FixedUpdate, Update, OnDestroy, OnApplicationQuit),
 // Destroy, coroutines and their yield instructions, InvokeRepeating, Input and SceneManager.
 using System;
 using System.Collections;
@@ -35,33 +35,29 @@ namespace UnityEngine
         internal static void Clear() { keysDown.Clear(); mouseDown = mouseUp = false; }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitUntil : YieldInstruction
+    public sealed class WaitUntil
     {
         internal readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    internal sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object wait;
         internal float resumeAt;
         internal int frame;
-        internal bool done;
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        internal bool isDone;
         public bool allowSceneActivation { get; set; } = true;
     }
 
@@ -72,9 +68,8 @@ namespace UnityEngine
             // The scene is switched at the start of the next frame.
             public static AsyncOperation LoadSceneAsync(string sceneName)
             {
-                var op = new AsyncOperation();
-                Engine.sceneLoads.Enqueue((sceneName, op));
-                return op;
+                Engine.sceneLoads.Enqueue(sceneName);
+                return new AsyncOperation();
             }
         }
     }
@@ -88,7 +83,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, float due)> pendingDestroys = new List<(Object, float)>();
-        internal static readonly Queue<(string name, AsyncOperation op)> sceneLoads = new Queue<(string, AsyncOperation)>();
+        internal static readonly Queue<string> sceneLoads = new Queue<string>();
         internal static int frame, scene;
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
@@ -119,15 +114,10 @@ namespace UnityEngine
         internal static bool Has(MonoBehaviour mb, string name) => Methods(mb.GetType(), name).Length > 0;
 
         // Calls a message by name, as the engine does: an exception is printed and the caller goes on.
-        internal static bool Message(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
+        internal static void Message(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
         {
-            var ms = Methods(mb.GetType(), name);
-            var m = Array.Find(ms, x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? (hasArg ? null : Array.Find(ms, x => x.GetParameters()[0].HasDefaultValue));
-            if (m == null) return false;
-            object result = null;
-            Guard(() => result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { hasArg ? arg : m.GetParameters()[0].DefaultValue }));
-            if (result is IEnumerator e && !mb.destroyed) StartCoroutine(mb, e);
-            return true;
+            var m = Array.Find(Methods(mb.GetType(), name), x => x.GetParameters().Length == (hasArg ? 1 : 0));
+            if (m != null) Guard(() => m.Invoke(mb, hasArg ? new[] { arg } : null));
         }
 
         internal static bool Guard(Action action)
@@ -151,7 +141,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Message(mb, "Awake");
             }
-            if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Enable(b);
+            if (c is MonoBehaviour b && !c.destroyed && c.gameObject.activeInHierarchy) Enable(b);
         }
 
         internal static void Activate(GameObject go)
@@ -168,24 +158,17 @@ namespace UnityEngine
         internal static void Deactivate(GameObject go)
         {
             foreach (var c in go.components.ToArray())
-                if (c is Behaviour b) Disable(b);
+                if (c is MonoBehaviour mb) mb.onEnableCalled = false;
             coroutines.RemoveAll(co => co.owner.go == go);
             foreach (var child in go.transform.children.ToArray())
                 if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
 
-        internal static void Enable(Behaviour b)
+        static void Enable(MonoBehaviour mb)
         {
-            if (b.onEnableCalled) return;
-            b.onEnableCalled = true;
-            if (b is MonoBehaviour mb) Message(mb, "OnEnable");
-        }
-
-        internal static void Disable(Behaviour b)
-        {
-            if (!b.onEnableCalled) return;
-            b.onEnableCalled = false;
-            if (b is MonoBehaviour mb) Message(mb, "OnDisable");
+            if (mb.onEnableCalled) return;
+            mb.onEnableCalled = true;
+            Message(mb, "OnEnable");
         }
 
         internal static void Destroy(Object obj, float t)
@@ -206,12 +189,10 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
-                if (c is Behaviour b) Disable(b);
                 if (c is MonoBehaviour mb && mb.awoken) Message(mb, "OnDestroy");
                 c.gameObject.components.Remove(c);
                 MarkComponent(c);
             }
-            else obj.destroyed = true;
         }
 
         static void CallOnDestroy(GameObject go)
@@ -241,51 +222,35 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
-                return null;
+                return;
             }
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Resume(co);
-            return co;
         }
 
         static bool Ready(Coroutine co)
         {
             switch (co.wait)
             {
-                case null: return frame > co.frame;
                 case WaitForSeconds _: return Time.time >= co.resumeAt;
                 case WaitUntil u: return u.predicate();
-                case Coroutine c: return c.done;
-                case AsyncOperation op: return op.isDone;
                 default: return frame > co.frame;
             }
         }
 
         static void Resume(Coroutine co)
         {
-            while (co.stack.Count > 0 && !co.done)
-            {
-                var top = co.stack.Peek();
-                bool moved = false;
-                if (!Guard(() => moved = top.MoveNext())) break;
-                if (co.done || !coroutines.Contains(co)) return;
-                if (!moved) { co.stack.Pop(); continue; }
-                var y = top.Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                co.wait = y;
-                co.frame = frame;
-                if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-                return;
-            }
-            co.done = true;
-            coroutines.Remove(co);
+            bool moved = false;
+            if (!Guard(() => moved = co.routine.MoveNext()) || !moved) { coroutines.Remove(co); return; }
+            co.wait = co.routine.Current;
+            co.frame = frame;
+            if (co.wait is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
         }
 
         // ---- the frame ----
@@ -306,19 +271,14 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += Time.Step;
 
-            while (sceneLoads.Count > 0)
-            {
-                var (name, op) = sceneLoads.Dequeue();
-                LoadScene(name);
-                op.isDone = true;
-            }
+            while (sceneLoads.Count > 0) LoadScene(sceneLoads.Dequeue());
 
             RunStarts();
             foreach (var mb in behaviours.ToArray())
-                if (mb.started && mb.isActiveAndEnabled && !mb.destroyed && Has(mb, "FixedUpdate")) Message(mb, "FixedUpdate");
+                if (mb.started && mb.go.activeInHierarchy && !mb.destroyed && Has(mb, "FixedUpdate")) Message(mb, "FixedUpdate");
             RunStarts();
             foreach (var mb in behaviours.ToArray())
-                if (mb.started && mb.isActiveAndEnabled && !mb.destroyed && Has(mb, "Update")) Message(mb, "Update");
+                if (mb.started && mb.go.activeInHierarchy && !mb.destroyed && Has(mb, "Update")) Message(mb, "Update");
 
             foreach (var inv in invokes.ToArray())
             {
@@ -329,14 +289,11 @@ namespace UnityEngine
             foreach (var co in coroutines.ToArray())
                 if (coroutines.Contains(co) && !co.owner.destroyed && Ready(co)) Resume(co);
 
-            foreach (var mb in behaviours.ToArray())
-                if (mb.started && mb.isActiveAndEnabled && !mb.destroyed && Has(mb, "LateUpdate")) Message(mb, "LateUpdate");
-
             foreach (var d in pendingDestroys.ToArray())
                 if (Time.time >= d.due) { pendingDestroys.Remove(d); DestroyNow(d.obj); }
         }
 
-        // Start runs once, before a behaviour's first Update, when it is active and enabled.
+        // Start runs once, before a behaviour's first Update, when it is active.
         static void RunStarts()
         {
             bool any = true;
@@ -345,7 +302,7 @@ namespace UnityEngine
                 any = false;
                 foreach (var mb in behaviours.ToArray())
                 {
-                    if (mb.started || mb.destroyed || !mb.awoken || !mb.isActiveAndEnabled) continue;
+                    if (mb.started || mb.destroyed || !mb.awoken || !mb.go.activeInHierarchy) continue;
                     mb.started = true;
                     any = true;
                     Message(mb, "Start");

@@ -3,7 +3,6 @@
 // The components keep their state; the headless player shows and taps them.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 using UnityEngine.Events;
 
@@ -11,63 +10,38 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    // A listener wired in a view: a public method of a component (or of the GameObject) with an optional argument.
+    // A listener wired in a view: a public method, without arguments, of a component.
     [Serializable]
     internal class PersistentCall
     {
         [SerializeField] internal Object target;
         [SerializeField] internal string method;
-        [SerializeField] internal string argument;
-        [SerializeField] internal bool hasArgument;
 
-        internal void Invoke(object eventArg, bool hasEventArg)
+        internal void Invoke()
         {
             if (!target) return;
             foreach (var m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (m.Name != method) continue;
-                var ps = m.GetParameters();
-                if (ps.Length == 0) { m.Invoke(target, null); return; }
-                if (ps.Length != 1) continue;
-                object arg = hasArgument ? Convert(argument, ps[0].ParameterType) : hasEventArg ? eventArg : null;
-                if (arg == null && !hasArgument && !hasEventArg) continue;
-                m.Invoke(target, new[] { arg });
+                if (m.Name != method || m.GetParameters().Length != 0) continue;
+                m.Invoke(target, null);
                 return;
             }
             Debug.LogError("No method " + method + " on " + target);
         }
-
-        static object Convert(string s, Type t) => t == typeof(string) ? s : t.IsEnum ? Enum.Parse(t, s)
-            : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         [SerializeField] internal List<PersistentCall> calls = new List<PersistentCall>();
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         internal void Invoke()
         {
-            foreach (var c in calls.ToArray()) c.Invoke(null, false);
+            foreach (var c in calls.ToArray()) c.Invoke();
             foreach (var l in listeners.ToArray()) l();
-        }
-    }
-
-    // A slider's onValueChanged: only view-wired listeners.
-    [Serializable]
-    internal class UnityEvent<T0> : UnityEventBase
-    {
-        internal void Invoke(T0 arg0)
-        {
-            foreach (var c in calls.ToArray()) c.Invoke(arg0, true);
         }
     }
 }
@@ -82,7 +56,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : Behaviour
+    public abstract class Graphic : Component
     {
         [SerializeField] Color m_Color = Color.white;
         public Color color { get => m_Color; set => m_Color = value; }
@@ -110,7 +84,7 @@ namespace UnityEngine.UI
         public Sprite disabledSprite { get; set; }
     }
 
-    public class Selectable : Behaviour
+    public class Selectable : Component
     {
         [SerializeField] bool m_Interactable = true;
         [SerializeField] SpriteState m_SpriteState;
@@ -120,30 +94,28 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick => m_OnClick;
+        [SerializeField] UnityEvent m_OnClick = new UnityEvent();
+        public UnityEvent onClick => m_OnClick;
     }
 
     public class Slider : Selectable
     {
-        [SerializeField] float minValue, maxValue = 1, m_Value;
-        [SerializeField] UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        [SerializeField] float m_Value;
+        [SerializeField] UnityEvent onValueChanged = new UnityEvent();
 
-        // Clamped to the slider's range; a change calls onValueChanged.
+        // Clamped to 0..1; a change calls onValueChanged.
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Math.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v == m_Value) return;
                 m_Value = v;
-                if (!Views.building) onValueChanged.Invoke(v);
+                if (!Views.building) onValueChanged.Invoke();
             }
         }
     }
 
-    public class GraphicRaycaster : Behaviour { }
+    public class GraphicRaycaster : Component { }
 }

@@ -1,34 +1,30 @@
 // Stands in for the engine's Resources folder, its scenes and prefabs, and Instantiate.
 //
 // VIEW FORMAT. A scene or prefab is one JSON file, Resources/<path>.json (scenes: Scenes/<Name>.json;
-// comments and trailing commas allowed). A prefab file holds one object; a scene file holds one object
-// or an array of root objects. An object:
-//   { "name": "Panel",               // default: the file name for a top object, else "GameObject"
+// comments and trailing commas allowed), holding one object:
+//   { "name": "Panel",               // default: the file name for the top object, else "GameObject"
 //     "active": false,               // default true
-//     "prefab": "Prefabs/CoinCanvas", // optional: start as a copy of that prefab (name kept unless given),
-//                                     // then apply the components and children below on top
+//     "prefab": "Prefabs/CoinCanvas", // optional: start as a copy of that prefab (name kept unless given)
 //     "components": { "TypeName": { "field": value, ... }, ... },
 //     "children": [ object, ... ] }
-// TypeName is a class name (game or engine, e.g. "SettingsDialog", "Image", "Button"); "TypeName#2"
-// adds a second one of a type. "RectTransform" or "Transform" sets the object's own transform.
+// TypeName is a class name (game or engine, e.g. "SettingsDialog", "Image", "Button").
+// "RectTransform" or "Transform" sets the object's own transform.
 // Keys inside a component are its serialized fields (public or [SerializeField], base classes
 // included) or else its public settable properties (e.g. Text "text", Image "sprite" and "color",
-// Button/Slider "interactable", Slider "value", "minValue", "maxValue", CanvasGroup "alpha",
+// Button/Slider "interactable", Slider "value", CanvasGroup "alpha",
 // RectTransform "sizeDelta" and "anchoredPosition"). Values by the field's type:
 //   number, bool, string: as JSON; enum: its name or number;
-//   Vector2/Vector3: [x, y(, z)] or {"x":..}; Color: "#RRGGBB" or "#RRGGBBAA" or [r, g, b, a];
+//   Vector2/Vector3: [x, y(, z)] or {"x":..}; Color: "#RRGGBB" or "#RRGGBBAA";
 //   GameObject or Component: "/Top/Child/Grandchild" names an object of this file from its top
 //     level (the prefab's root, or a scene's root object), the component of the field's type on it
 //     (added when missing); any other string is a resource path: a prefab (Prefabs/LetterBox);
-//     null leaves the field empty;
 //   Sprite, AudioClip, RuntimeAnimatorController: a name or resource path: a placeholder named
 //     after its last part (e.g. "letter_A");
 //   array or List: [ value, ... ]; a [Serializable] class: { "field": value, ... };
 //   Button "onClick", Slider "onValueChanged" (any UnityEvent field): a list of listeners, each
-//     "Type.Method" or { "target": "/Top/Child", "method": "Type.Method", "arg": value }: calls that
-//     public method of the Type component on the target (the file's first top object when no
-//     target is given; Type "GameObject" is the object itself) with arg, or else with the event's
-//     value (a slider's value), or with none.
+//     "Type.Method" or { "target": "/Top/Child", "method": "Type.Method" }: calls that public
+//     method, without arguments, of the Type component on the target (the file's top object
+//     when no target is given).
 // Left unset: a serialized field of a GameObject or (non-abstract) Component type gets a child named
 // after the field (the existing child of that name, else a new one) with that component, filled the
 // same way; a [Serializable] class field gets a new instance; arrays and lists are empty.
@@ -111,9 +107,7 @@ namespace UnityEngine
                         try { Assembly.LoadFrom(dll); } catch (Exception) { }
                 foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    Type[] all;
-                    try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(x => x != null).ToArray(); }
-                    type = all.Where(x => typeof(Object).IsAssignableFrom(x)).OrderBy(x => x.FullName == name ? 0 : 1).FirstOrDefault(x => x.FullName == name || x.Name == name);
+                    type = asm.GetTypes().Where(x => typeof(Object).IsAssignableFrom(x)).OrderBy(x => x.FullName == name ? 0 : 1).FirstOrDefault(x => x.FullName == name || x.Name == name);
                     if (type != null) break;
                 }
             }
@@ -125,8 +119,8 @@ namespace UnityEngine
         class Build
         {
             public string view;
-            public readonly List<GameObject> tops = new List<GameObject>();
-            public readonly List<(Component comp, JsonElement json, HashSet<Type> chain, bool fill)> pending = new List<(Component, JsonElement, HashSet<Type>, bool)>();
+            public GameObject top;
+            public readonly List<(Component comp, JsonElement json, bool fill)> pending = new List<(Component, JsonElement, bool)>();
         }
 
         static JsonDocument Read(string path)
@@ -139,16 +133,17 @@ namespace UnityEngine
         {
             if (templates.TryGetValue(path, out var t)) return t;
             using var doc = Read(path);
-            return templates[path] = doc == null ? null : BuildView(doc.RootElement, path).FirstOrDefault();
+            return templates[path] = doc == null ? null : BuildView(doc.RootElement, path);
         }
 
         internal static void BuildScene(string name)
         {
             using var doc = Read("Scenes/" + name);
             if (doc == null) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no view Scenes/" + name); return; }
-            var tops = BuildView(doc.RootElement, "Scenes/" + name);
-            foreach (var top in tops) { Stage(top); top.scene = Engine.scene; }
-            foreach (var top in tops) if (top.activeInHierarchy) Engine.Activate(top);
+            var top = BuildView(doc.RootElement, "Scenes/" + name);
+            Stage(top);
+            top.scene = Engine.scene;
+            if (top.activeInHierarchy) Engine.Activate(top);
         }
 
         static void Stage(GameObject go)
@@ -158,22 +153,20 @@ namespace UnityEngine
             Engine.AddRoot(go);
         }
 
-        static List<GameObject> BuildView(JsonElement json, string path)
+        static GameObject BuildView(JsonElement json, string path)
         {
             var b = new Build { view = path };
             bool outer = building;
             building = true;
             try
             {
-                string fileName = path.Substring(path.LastIndexOf('/') + 1);
-                if (json.ValueKind == JsonValueKind.Array) foreach (var o in json.EnumerateArray()) b.tops.Add(Create(o, null, b, fileName));
-                else b.tops.Add(Create(json, null, b, fileName));
-                for (int i = 0; i < b.pending.Count; i++) if (b.pending[i].fill) AutoFill(b, b.pending[i].comp, b.pending[i].json, b.pending[i].chain);
-                foreach (var (comp, fields, _, _) in b.pending.ToArray())
+                b.top = Create(json, null, b, path.Substring(path.LastIndexOf('/') + 1));
+                for (int i = 0; i < b.pending.Count; i++) if (b.pending[i].fill) AutoFill(b, b.pending[i].comp, b.pending[i].json);
+                foreach (var (comp, fields, _) in b.pending.ToArray())
                     if (fields.ValueKind == JsonValueKind.Object) Apply(b, comp, fields);
             }
             finally { building = outer; }
-            return b.tops;
+            return b.top;
         }
 
         static string Str(JsonElement o, string key) => o.TryGetProperty(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
@@ -195,13 +188,12 @@ namespace UnityEngine
             if (spec.TryGetProperty("components", out var comps))
                 foreach (var p in comps.EnumerateObject())
                 {
-                    string typeName = p.Name.Split('#')[0];
-                    var type = FindType(typeName);
-                    if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError(b.view + ": no component type " + typeName); continue; }
-                    var comp = typeof(Transform).IsAssignableFrom(type) || (template != null && !p.Name.Contains('#')) ? go.GetComponent(type) : null;
+                    var type = FindType(p.Name);
+                    if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError(b.view + ": no component type " + p.Name); continue; }
+                    var comp = typeof(Transform).IsAssignableFrom(type) ? go.GetComponent(type) : null;
                     bool added = comp == null;
                     if (added) comp = go.AddComponent(type);
-                    b.pending.Add((comp, p.Value, null, added));
+                    b.pending.Add((comp, p.Value, added));
                 }
             if (spec.TryGetProperty("children", out var children))
                 foreach (var c in children.EnumerateArray()) Create(c, go.transform, b, "GameObject");
@@ -209,7 +201,7 @@ namespace UnityEngine
         }
 
         // A GameObject or Component field that the view leaves unset gets a child named after it.
-        static void AutoFill(Build b, Component comp, JsonElement json, HashSet<Type> chain)
+        static void AutoFill(Build b, Component comp, JsonElement json)
         {
             foreach (var f in Serial.Fields(comp.GetType()))
             {
@@ -217,7 +209,6 @@ namespace UnityEngine
                 bool isGo = t == typeof(GameObject);
                 if (!isGo && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract)) continue;
                 if ((json.ValueKind == JsonValueKind.Object && json.TryGetProperty(f.Name, out _)) || f.GetValue(comp) is Object existing && existing) continue;
-                if (chain != null && (chain.Contains(t) || chain.Count > 8)) continue;
                 var childT = comp.transform.Find(f.Name);
                 var child = childT != null ? childT.gameObject : new GameObject(f.Name, true);
                 if (childT == null) child.transform.SetParent(comp.transform, false);
@@ -226,8 +217,7 @@ namespace UnityEngine
                 if (c == null)
                 {
                     c = child.AddComponent(t);
-                    var next = new HashSet<Type>(chain ?? new HashSet<Type>()) { comp.GetType() };
-                    b.pending.Add((c, default, next, true));
+                    b.pending.Add((c, default, true));
                 }
                 f.SetValue(comp, c);
             }
@@ -253,8 +243,7 @@ namespace UnityEngine
         static GameObject Resolve(Build b, string path)
         {
             var parts = path.Substring(1).Split('/');
-            var top = b.tops.FirstOrDefault(t => t.name == parts[0]);
-            var found = top == null ? null : parts.Length == 1 ? top.transform : top.transform.Find(string.Join("/", parts.Skip(1)));
+            var found = b.top.name != parts[0] ? null : parts.Length == 1 ? b.top.transform : b.top.transform.Find(string.Join("/", parts.Skip(1)));
             if (found == null) Debug.LogError(b.view + ": no object " + path);
             return found?.gameObject;
         }
@@ -262,16 +251,15 @@ namespace UnityEngine
         static bool ReadValue(Build b, JsonElement json, Type t, object existing, out object value)
         {
             value = null;
-            if (typeof(UnityEventBase).IsAssignableFrom(t))
+            if (t == typeof(UnityEvent))
             {
-                var ev = (UnityEventBase)(existing ?? Serial.New(t));
+                var ev = (UnityEvent)(existing ?? Serial.New(t));
                 ev.calls.Clear();
                 foreach (var l in json.EnumerateArray()) ev.calls.Add(Listener(b, l));
                 value = ev;
                 return true;
             }
             if (!Serial.IsObject(t)) return false;
-            if (json.ValueKind != JsonValueKind.String) return json.ValueKind == JsonValueKind.Null;
             string s = json.GetString();
             if (!s.StartsWith("/"))
             {
@@ -281,7 +269,7 @@ namespace UnityEngine
             }
             var go = Resolve(b, s);
             if (go == null || t == typeof(GameObject)) { value = go; return true; }
-            value = go.GetComponent(t) ?? (t.IsAbstract ? null : go.AddComponent(t));
+            value = go.GetComponent(t) ?? go.AddComponent(t);
             return true;
         }
 
@@ -289,18 +277,11 @@ namespace UnityEngine
         {
             string method = l.ValueKind == JsonValueKind.String ? l.GetString() : Str(l, "method");
             string target = l.ValueKind == JsonValueKind.Object ? Str(l, "target") : null;
-            var go = target != null ? Resolve(b, target) : b.tops[0];
+            var go = target != null ? Resolve(b, target) : b.top;
             int dot = method.LastIndexOf('.');
-            string typeName = method.Substring(0, dot);
             var call = new PersistentCall { method = method.Substring(dot + 1) };
-            if (typeName == "GameObject") call.target = go;
-            else if (FindType(typeName) is Type type && go != null) call.target = go.GetComponent(type);
+            if (FindType(method.Substring(0, dot)) is Type type && go != null) call.target = go.GetComponent(type);
             if (!call.target) Debug.LogError(b.view + ": no target for " + method);
-            if (l.ValueKind == JsonValueKind.Object && l.TryGetProperty("arg", out var arg))
-            {
-                call.hasArgument = true;
-                call.argument = arg.ValueKind == JsonValueKind.String ? arg.GetString() : arg.GetRawText();
-            }
             return call;
         }
 
