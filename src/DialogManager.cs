@@ -75,10 +75,7 @@ public class DialogManager {
                     dialogQueue.RemoveAt(dialogQueue.Count - 1);
                     --topIndex;
                     dialog.OnEscapeClose();
-                    var currentDialog = DialogManager.GetCurrentDialog();
-                    if (null != currentDialog) {
-                        currentDialog.OnRestore();
-                    }
+                    RestoreCurrentDialog();
                 }
                 return true;
             }
@@ -109,6 +106,13 @@ public class DialogManager {
         return topIndex <= 0 || topIndex > dialogQueue.Count ? null : dialogQueue[topIndex - 1];
     }
 
+    private static void RestoreCurrentDialog() {
+        var currentDialog = DialogManager.GetCurrentDialog();
+        if (null != currentDialog) {
+            currentDialog.OnRestore();
+        }
+    }
+
     private static void OnOneDialogOpened(DialogBase dialog) {
         Reg.EventDispatcher.DispatchEvent<DialogType>(AppEventType.DialogOpened, dialog.DialogType);
     }
@@ -118,10 +122,7 @@ public class DialogManager {
         if (foundIndex >= 0) {
             dialogQueue.RemoveAt(foundIndex);
             --topIndex;
-            var currentDialog = DialogManager.GetCurrentDialog();
-            if (null != currentDialog) {
-                currentDialog.OnRestore();
-            }
+            RestoreCurrentDialog();
         }
         if (dialogQueue.Count == 0) {
             Reg.EventDispatcher.DispatchEvent(AppEventType.DialogCleared);
