@@ -35,8 +35,7 @@ namespace UnityEngine
         // Builds Scenes/<name> and runs a first frame (and the next ones while a scene load is queued).
         public static void Start(string sceneName)
         {
-            Engine.scene++;
-            Views.BuildScene(sceneName);
+            Engine.LoadScene(sceneName);
             Frame();
         }
 
