@@ -67,7 +67,6 @@ public class GameProgress : MonoBehaviour
         seq.Append(todayProgressText.DOText(todayProgressStr, 0.8f, true));
         seq.Append(overallProgress.transform.DOLocalMoveX(8, 0.2f).SetEase(Ease.InQuad));
         seq.Append(overallProgressText.DOText(overallProgressStr, 0.8f, true));
-        seq.Append(estimatedTimeText.DOText(estimatedTimeStr, 0.8f, true));
         
         if(callback != null)
             seq.AppendCallback(callback);

@@ -53,11 +53,10 @@ public class StoryTests : Player
         var shown = Watch(6);
         int blind = shown.IndexOf("Blind(Clone)");
         int drama = shown.IndexOf("view/Spoon <tool_spoon>");
-        int progress = shown.IndexOf("Estimated: <color=#b082e9>3659</color> days complete.");
+        int today = shown.IndexOf("Today's progress: <color=#3befff>2</color> inch.");
+        int progress = shown.IndexOf("Overall progress: <color=#fdd906>2</color> inch.");
         int clear = shown.IndexOf("LevelClearDialog");
-        Assert.True(blind >= 0 && blind < drama && drama < progress && progress < clear, shown);
-        Assert.Contains("Today's progress: <color=#3befff>2</color> inch.", shown);
-        Assert.Contains("Overall progress: <color=#fdd906>2</color> inch.", shown);
+        Assert.True(blind >= 0 && blind < drama && drama < today && today < progress && progress < clear, shown);
     }
 
     [Fact]
