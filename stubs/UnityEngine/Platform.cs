@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { Android = 11 }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {

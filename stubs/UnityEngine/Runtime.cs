@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static void Reset() { deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; scale = 1f; }
     }
 
-    public enum KeyCode { Escape = 27 }
+    public enum KeyCode { Escape }
 
     // Fed by the headless player for one frame at a time.
     public static class Input
@@ -226,7 +226,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("No coroutine runs on " + owner.name + ": the object is not active.");
                 return;
             }
             var co = new Coroutine { owner = owner, routine = routine };
