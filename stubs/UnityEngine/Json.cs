@@ -140,26 +140,9 @@ namespace UnityEngine
         internal static void Write(Utf8JsonWriter w, object value, Type t)
         {
             if (t == typeof(string)) w.WriteStringValue((string)value ?? "");
-            else if (t == typeof(bool)) w.WriteBooleanValue((bool)value);
-            else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(value));
-            else if (t == typeof(float)) w.WriteNumberValue((float)value);
-            else if (t == typeof(double)) w.WriteNumberValue((double)value);
             else if (t.IsPrimitive) w.WriteRawValue(Convert.ToString(value, CultureInfo.InvariantCulture));
-            else if (IsObject(t))
-            {
-                w.WriteStartObject();
-                w.WriteNumber("instanceID", value is Object o && o ? o.GetInstanceID() : 0);
-                w.WriteEndObject();
-            }
-            else if (ElementType(t) is Type e)
-            {
-                w.WriteStartArray();
-                if (value != null) foreach (var item in (IEnumerable)value) Write(w, item, e);
-                w.WriteEndArray();
-            }
             else
             {
-                value ??= New(t);
                 w.WriteStartObject();
                 foreach (var f in Fields(t))
                 {
