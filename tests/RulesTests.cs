@@ -112,6 +112,7 @@ public class RulesTests
         list.Shuffle(2, 42);
         Assert.Equal(new[] { 1, 2 }, list.GetRange(0, 2));
         Assert.Equal(new[] { 3, 4, 5, 6 }, list.GetRange(2, 4).ToArray().Sorted());
+        Assert.NotEqual(new[] { 3, 4, 5, 6 }, list.GetRange(2, 4));
 
         int[] array = { 5, 7, 9, 7 };
         Assert.Equal(1, array.FindIndex(x => x == 7));
