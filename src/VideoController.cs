@@ -46,7 +46,7 @@ public class VideoController
 
     private AppHintRewardAd GetVideoInstance(string sou)
     {
-        AdManager.Instance.ShowRewardVideo();
+        if (AdManager.Instance.isloadreward()) return new AppHintRewardAd();
         return null;
     }
 

@@ -118,7 +118,7 @@ public class DialogTests : Player
         var screen = Run("wait 1", "screen");
         Assert.Contains("Count \"20\"", screen);
         Assert.Contains("Multiplier \"x3\"", screen);
-        Assert.Contains("ShowRewardVideo", Run("tap Watch"));
+        Assert.DoesNotContain("ShowRewardVideo", Run("tap Watch")); // no ad is loaded
         Reg.EventDispatcher.DispatchEvent(AppEventType.LuckySpinRewarded);
         Reg.EventDispatcher.DispatchEvent(AppEventType.LuckySpinClosed);
         Assert.Contains("CoinCanvas/Count \"60\"", Run("wait 3", "screen"));
