@@ -33,19 +33,19 @@ public class DialogPromotion : MonoBehaviour
             if (index == 0)
             {
                 title.text = "Chotto Escape";
-                url = "com.garvedor.chotto.escape.cutrope" + "\r";
+                url = "com.garvedor.chotto.escape.cutrope";
                 icon.sprite = Items[index];
             }
             else if (index == 1)
             {
                 title.text = "Summer Wheelie bike";
-                url = "com.garvedor.Summer.wheelie.bike2" + "\r";
+                url = "com.garvedor.Summer.wheelie.bike2";
                 icon.sprite = Items[index];
             }
             else
             {
                 title.text = "Knock Balls Halloween";
-                url = "com.garvedor.knockball.knock.balls.happy.halloween" + "\r";
+                url = "com.garvedor.knockball.knock.balls.happy.halloween";
                 icon.sprite = Items[2];
             }
         }

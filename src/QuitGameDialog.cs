@@ -77,7 +77,7 @@ using DG.Tweening;
         }
         else if (index == 1)
         {
-            Application.OpenURL("https://play.google.com/store/apps/details?id=com.garvedor.Summer.wheelie.bike2" + "\r");
+            Application.OpenURL("https://play.google.com/store/apps/details?id=com.garvedor.Summer.wheelie.bike2");
         }
         else 
         {

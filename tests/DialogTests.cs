@@ -72,6 +72,9 @@ public class DialogTests : Player
         Assert.Contains("QuitGameDialog", screen);
         Assert.Contains("[url] https://", Run("tap PlayOn"));
         Assert.DoesNotContain("QuitGameDialog", Run("tap Close", "screen"));
+        // The next one offers the second game: its address ends at the id.
+        Assert.Contains("Title \"Summer Wheelie bike\"", Run("back", "wait 1", "screen"));
+        Assert.Contains("id=com.garvedor.Summer.wheelie.bike2\n", Run("tap PlayOn", "tap Close"));
         Assert.Contains("quit", Run("tap Settings", "wait 1", "tap Quit", "wait 1", "tap Yes"));
     }
 
@@ -79,7 +82,7 @@ public class DialogTests : Player
     public void PromotionPlaysNowAndCloses()
     {
         Assert.Contains("Popup/PlayNow", Run("screen"));
-        Assert.Contains("[url] https://", Run("tap PlayNow"));
+        Assert.Contains("id=com.garvedor.chotto.escape.cutrope\n", Run("tap PlayNow"));
         Assert.DoesNotContain("Popup", Run("tap ClosePromotion", "screen"));
     }
 
