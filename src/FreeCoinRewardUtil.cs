@@ -35,6 +35,7 @@ public class FreeCoinRewardUtil : MonoSingleton<FreeCoinRewardUtil>
                 int value = this.Count - (int)(span.TotalSeconds / this.recoveryInterval);
 
                 UpdateCount(value);
+                this.loadedTime = this.loadedTime.AddSeconds((int)(span.TotalSeconds / this.recoveryInterval) * this.recoveryInterval);
 
                 if (this.Count <= 0)
                 {

@@ -38,6 +38,7 @@ public class VideoRewardUtil : MonoSingleton<VideoRewardUtil>
             {
                 var tmp = Count - (int)(timeSpan.TotalSeconds / recoveryInterval);
                 UpdateCount(tmp);
+                loadedTime = loadedTime.AddSeconds((int)(timeSpan.TotalSeconds / recoveryInterval) * recoveryInterval);
                 if (Count <= 0)
                 {
                     isCountingDown = false;

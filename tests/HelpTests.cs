@@ -79,6 +79,29 @@ public class HelpTests : Player
     }
 
     [Fact]
+    public void FreeHintRewardShrinksPerVideoAndRecoversOneStepAMinute()
+    {
+        PlayAt(5);
+        var coins = FreeCoinRewardUtil.Instance;
+        var video = VideoRewardUtil.Instance;
+        for (int i = 0; i < 3; i++)
+        {
+            coins.AdjustCounterOnWatching();
+            video.AdjustCounterOnWatching();
+        }
+        Reg.EventDispatcher.DispatchEvent(AppEventType.FreeHintLoaded);
+        video.OnFreeHintLoaded();
+        // The button loaded a minute and a second ago.
+        foreach (MonoBehaviour util in new MonoBehaviour[] { coins, video })
+            util.GetType().GetField("loadedTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(util, System.DateTime.Now.AddSeconds(-61));
+        Run("wait 1");
+        Assert.Equal(2, video.Count);
+        Reg.EventDispatcher.DispatchEvent(AppEventType.FreeHintRewarded);
+        Reg.EventDispatcher.DispatchEvent(AppEventType.FreeHintClosed);
+        Assert.Contains("CoinCanvas/Count \"54\"", Run("wait 3", "screen")); // 62 less 4 for each of the 2 left
+    }
+
+    [Fact]
     public void ShuffleMovesTheTilesButNotAtLevelElevenNorWhereTheOrderIsKept()
     {
         PlayAt(5);
