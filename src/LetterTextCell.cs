@@ -1,7 +1,7 @@
 /*
  * Gives a letter cell that shows its letter as Text, with the same click, tip and state handling
- * as the sprite-based cell. SetLetter stores the data, removes an open tip, and lets
- * UpdateBackground choose the visible parts and button sprites by colour state. ShowTip adds one
+ * as the sprite-based cell. SetLetter stores the data, removes an open tip, lets UpdateBackground
+ * choose the visible parts and button sprites by colour state, then shows the letter. ShowTip adds one
  * LetterCellTip child for the current state. SetSize only resizes the rect, because the text needs
  * no separate scale.
  */
@@ -105,7 +105,7 @@ public class LetterTextCell : MonoBehaviour, ILetterCell
         if (LetterInfo != null)
         {
             letterText.text = LetterInfo.Letter.ToString();
-            letterText.gameObject.SetActive(false);
+            letterText.gameObject.SetActive(true);
         }
     }
 
