@@ -52,6 +52,9 @@ public class HowToPlayDialog : DialogBase<DialogContext>
     protected override void WillClose()
     {
         EventDispatcher.RemoveEventListener(AppEventType.WhichHowToPlayAnimToPlay, "WhichHowToPlayAnimToPlay", this, false);
+        tweenerOne.Kill();
+        tweenerTwo.Kill();
+        tweenerThree.Kill();
         base.WillClose();
     }
 
