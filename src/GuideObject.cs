@@ -102,7 +102,7 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject
             GuideManager.SaveGuideRecord(GroupKey, guideRecord);
             DoAction();
 
-            if (GroupVo.GetNextStep(guideRecord.StepId).IsEnd && GroupVo.HasNext())
+            if (GroupVo.GetStep(guideRecord.StepId).IsEnd && GroupVo.HasNext())
                 TriggerNext();
         }
     }
