@@ -29,7 +29,7 @@ public static class RandomUtil
         int count = source.Count;
         if (!CollectionHelper.IsNullOrEmpty(excludes))
         {
-            if (excludes.Length > count)
+            if (excludes.Length >= count)
             {
                 index = -1;
                 return default(T);
@@ -51,7 +51,7 @@ public static class RandomUtil
         int count = source.Count;
         if (!CollectionHelper.IsNullOrEmpty(excludes))
         {
-            if (excludes.Count > count)
+            if (excludes.Count >= count)
             {
                 index = -1;
                 return default(T);
@@ -71,7 +71,7 @@ public static class RandomUtil
         int count = source.Length;
         if (!CollectionHelper.IsNullOrEmpty(excludes))
         {
-            if (excludes.Length > count)
+            if (excludes.Length >= count)
             {
                 index = -1;
                 return default(T);
@@ -92,7 +92,7 @@ public static class RandomUtil
         int count = source.Length;
         if (!CollectionHelper.IsNullOrEmpty(excludes))
         {
-            if (excludes.Count > count)
+            if (excludes.Count >= count)
             {
                 index = -1;
                 return default(T);
