@@ -43,6 +43,8 @@ public class HomeController : SceneBaseController<SceneContext>
 
 	private float bottomPanelHeight;
 
+	private Sequence playButtonSequence;
+
 	public override void Initialize(SceneContext context)
 	{
 		base.Initialize(context);
@@ -76,6 +78,7 @@ public class HomeController : SceneBaseController<SceneContext>
 	public override void Dispose()
 	{
 		this.UnRegisterUIEvents();
+		this.playButtonSequence.Kill();
 		base.Dispose();
 	}
 
@@ -169,7 +172,7 @@ public class HomeController : SceneBaseController<SceneContext>
 		Sequence sequence4 = DOTween.Sequence();
 		sequence4.Append(sequence2);
 		sequence4.Append(sequence3);
-		Sequence sequence5 = DOTween.Sequence();
+		Sequence sequence5 = this.playButtonSequence = DOTween.Sequence();
 		sequence5.AppendInterval(4f);
 		sequence5.Append(sequence);
 		sequence5.Join(sequence4);
