@@ -402,7 +402,7 @@ public class UserStrategy
         {
             return UserStrategy.GetChapterClearRewardCount();
         }
-        var levelVO = GameData.GetLevelInfoById((int)(GameData.CurrentLevelVo.Id - 1));
+        var levelVO = GameData.GetLevelInfoById(level);
         return levelVO.LengthOfAnswer;
     }
 
