@@ -33,7 +33,7 @@ public class ObjectList : MonoSingleton<ObjectList>
 	public Sprite GetHoleSprite()
 	{
 		if (ObjectManager.CurrentTunnelLength == 0) return null;
-		float unit = 51/holeSprites.Length;
+		float unit = 51f/holeSprites.Length;
 		var index = (int) (GameData.MaxPassedLevel / unit);
 		if (index > holeSprites.Length) index = holeSprites.Length;
 		return holeSprites[index - 1 < 0 ? 0 : index - 1];
