@@ -84,9 +84,9 @@ public class HomeController : SceneBaseController<SceneContext>
 
 	private void RegisterUIEvents()
 	{
-		this.playButton.onClick.AddListener(new UnityAction(this.OnPlayClicked));
-		this.settingsButton.onClick.AddListener(new UnityAction(this.OnSettingClicked));
-		this.shopButton.onClick.AddListener(new UnityAction(this.OnShopClicked));
+		this.playButton.onClick.AddListener(this.OnPlayClicked);
+		this.settingsButton.onClick.AddListener(this.OnSettingClicked);
+		this.shopButton.onClick.AddListener(this.OnShopClicked);
 	}
 
 	private void UnRegisterUIEvents()
@@ -101,19 +101,15 @@ public class HomeController : SceneBaseController<SceneContext>
 		int toolId = ObjectManager.GetToolId(GameData.MaxPassedLevel + 1);
 		if (!CollectionHelper.IsNullOrEmpty<Tool>(this.escapeTools))
 		{
-			Tool[] array = this.escapeTools;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Tool tool in this.escapeTools)
 			{
-				Tool tool = array[i];
 				tool.gameObject.SetActive(toolId == tool.Id);
 			}
 		}
 		if (!CollectionHelper.IsNullOrEmpty<Item>(this.escapeItems))
 		{
-			Item[] array2 = this.escapeItems;
-			for (int j = 0; j < array2.Length; j++)
+			foreach (Item item in this.escapeItems)
 			{
-				Item item = array2[j];
 				item.gameObject.SetActive(ObjectManager.CurrentItems.Exists((ItemVO x) => item.Id == x.Id));
 			}
 		}
@@ -160,23 +156,23 @@ public class HomeController : SceneBaseController<SceneContext>
 
 	private void ShowPlayButtonAnim()
 	{
-		Sequence sequence = DOTween.Sequence();
-		sequence.Append(this.playButton.transform.DOScale(Vector3.one * 1.1f, 0.3f).SetEase(Ease.InBack));
-		sequence.Append(this.playButton.transform.DOScale(Vector3.one, 0.8f).SetEase(Ease.OutBounce));
-		Sequence sequence2 = DOTween.Sequence();
-		sequence2.Append(this.playStar.transform.DOScale(new Vector3(1f, 1f, 1f), 0.3f).SetEase(Ease.OutSine).SetDelay(0.1f));
-		sequence2.Join(this.playStar.transform.DORotate(new Vector3(0f, 0f, 55f), 0.3f, RotateMode.Fast));
-		Sequence sequence3 = DOTween.Sequence();
-		sequence3.Append(this.playStar.transform.DOScale(new Vector3(0f, 0f, 1f), 0.3f).SetEase(Ease.InSine));
-		sequence3.Join(this.playStar.transform.DORotate(new Vector3(0f, 0f, 80f), 0.3f, RotateMode.Fast));
-		Sequence sequence4 = DOTween.Sequence();
-		sequence4.Append(sequence2);
-		sequence4.Append(sequence3);
-		Sequence sequence5 = this.playButtonSequence = DOTween.Sequence();
-		sequence5.AppendInterval(4f);
-		sequence5.Append(sequence);
-		sequence5.Join(sequence4);
-		sequence5.SetLoops(-1);
+		Sequence buttonPulse = DOTween.Sequence();
+		buttonPulse.Append(this.playButton.transform.DOScale(Vector3.one * 1.1f, 0.3f).SetEase(Ease.InBack));
+		buttonPulse.Append(this.playButton.transform.DOScale(Vector3.one, 0.8f).SetEase(Ease.OutBounce));
+		Sequence starAppear = DOTween.Sequence();
+		starAppear.Append(this.playStar.transform.DOScale(new Vector3(1f, 1f, 1f), 0.3f).SetEase(Ease.OutSine).SetDelay(0.1f));
+		starAppear.Join(this.playStar.transform.DORotate(new Vector3(0f, 0f, 55f), 0.3f, RotateMode.Fast));
+		Sequence starDisappear = DOTween.Sequence();
+		starDisappear.Append(this.playStar.transform.DOScale(new Vector3(0f, 0f, 1f), 0.3f).SetEase(Ease.InSine));
+		starDisappear.Join(this.playStar.transform.DORotate(new Vector3(0f, 0f, 80f), 0.3f, RotateMode.Fast));
+		Sequence starAnim = DOTween.Sequence();
+		starAnim.Append(starAppear);
+		starAnim.Append(starDisappear);
+		this.playButtonSequence = DOTween.Sequence();
+		this.playButtonSequence.AppendInterval(4f);
+		this.playButtonSequence.Append(buttonPulse);
+		this.playButtonSequence.Join(starAnim);
+		this.playButtonSequence.SetLoops(-1);
 	}
 
 	private void OnApplicationQuit()
