@@ -7,9 +7,9 @@ public class DialogManager {
     private static Toast toastObject;
 
     public static void ShowDialog(DialogType dialogType, DialogContext context, DialogShowOption option = DialogShowOption.STACK) {
-        DialogBase obj = UnityEngine.Resources.Load<DialogBase>(string.Format("Dialogs/{0}", dialogType));
-        if (null != obj) {
-            DialogBase dialog = UnityEngine.Object.Instantiate(obj) as DialogBase;
+        DialogBase prefab = UnityEngine.Resources.Load<DialogBase>(string.Format("Dialogs/{0}", dialogType));
+        if (null != prefab) {
+            DialogBase dialog = UnityEngine.Object.Instantiate(prefab);
             dialog.Initialize(context);
             ShowDialog(dialog, option);
         }
@@ -19,9 +19,9 @@ public class DialogManager {
         if (null != toastObject) {
             toastObject.UpdateToast(toast, dismissCallback);
         } else {
-            UnityEngine.Object obj = UnityEngine.Resources.Load<Toast>(string.Format("Dialogs/{0}", "Toast"));
-            if (null != obj) {
-                toastObject = UnityEngine.Object.Instantiate(obj) as Toast;
+            Toast prefab = UnityEngine.Resources.Load<Toast>(string.Format("Dialogs/{0}", "Toast"));
+            if (null != prefab) {
+                toastObject = UnityEngine.Object.Instantiate(prefab);
                 toastObject.Initialize(null);
                 toastObject.UpdateToast(toast, dismissCallback);
                 ShowDialog(toastObject, DialogShowOption.TOAST);
@@ -71,7 +71,6 @@ public class DialogManager {
             var dialog = dialogQueue.Last();
             if (null != dialog && dialog.ShouldCloseOnEscape()) {
                 if (dialog.Closable()) {
-                    var dialogType = dialog.name;
                     dialogQueue.RemoveAt(dialogQueue.Count - 1);
                     --topIndex;
                     dialog.OnEscapeClose();

@@ -136,7 +136,7 @@ public static class DramaManager {
 
     public static void ShowDramaAnimDialog(DramaContext context, Action callback = null) {
         var transitionPrefab = Resources.Load<TransitionBase>(string.Format("Transitions/{0}", TransitionType.Blind.ToString()));
-        var transition = UnityEngine.Object.Instantiate(transitionPrefab) as TransitionBase;
+        var transition = UnityEngine.Object.Instantiate(transitionPrefab);
         transition.Initialize();
         transition.OnEnter();
         transition.OnEnterDidFinish = (type) => {
