@@ -32,15 +32,15 @@ public class GetMovePath
         Vector2 controlPos = new Vector3(middle2X, middle2Y);
         List<Vector3> pathList = new List<Vector3>();
 
-        float leanth = Random.Range(25f, 50f);
+        float length = Random.Range(25f, 50f);
 
         for (int i = 0; i < 100; i++)
         {
-            Vector3 line1 = Vector3.Lerp((Vector3) m_StartPos, controlPos, i / leanth);
+            Vector3 line1 = Vector3.Lerp(m_StartPos, controlPos, i / length);
 
-            Vector3 line2 = Vector3.Lerp((Vector3) controlPos, (Vector3) m_EndPos, i / leanth);
+            Vector3 line2 = Vector3.Lerp(controlPos, m_EndPos, i / length);
 
-            Vector3 line3 = Vector3.Lerp(line1, line2, i / leanth);
+            Vector3 line3 = Vector3.Lerp(line1, line2, i / length);
 
             pathList.Add(line3);
         }
@@ -81,14 +81,14 @@ public class GetMovePath
         Vector2 controlPos = new Vector3(middle2X, middle2Y);
         List<Vector3> pathList = new List<Vector3>();
 
-        float leanth = Random.Range(25f, 50f);
+        float length = Random.Range(25f, 50f);
         for (int i = 100; i > 0 ; i--)
         {
-            Vector3 line1 = Vector3.Lerp((Vector3) controlPos, m_StartPos, i / leanth);
+            Vector3 line1 = Vector3.Lerp(controlPos, m_StartPos, i / length);
 
-            Vector3 line2 = Vector3.Lerp(m_EndPos, (Vector3) controlPos, i / leanth);
+            Vector3 line2 = Vector3.Lerp(m_EndPos, controlPos, i / length);
 
-            Vector3 line3 = Vector3.Lerp(line2, line1, i / leanth);
+            Vector3 line3 = Vector3.Lerp(line2, line1, i / length);
 
             pathList.Add(line3);
         }
