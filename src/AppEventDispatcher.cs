@@ -89,7 +89,7 @@ public class AppEventDispatcher : IDisposable
 			{
 				// With no method given, every listener for the type is cleared regardless of
 				// context.
-				for (int index = contexts.Count, j = 0; j < index; j++)
+				for (int count = contexts.Count, j = 0; j < count; j++)
 					contexts[j] = null;
 			}
 		}

@@ -10,7 +10,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 	[SerializeField] private AudioSource wordBgmAudioSource;
 	[SerializeField] private AudioSource mergeBgmAudioSource;
 
-	private AudioClip clipLasttime;
+	private AudioClip spinClip;
 
 	public void PlaySound(string path)
 	{
@@ -24,9 +24,9 @@ public class AudioManager : MonoSingleton<AudioManager>
 		// is loaded from Resources on each call.
 		if ("Sound/Spin".Equals(path))
 		{
-			if (clipLasttime == null)
-				clipLasttime = Resources.Load<AudioClip>(path);
-			clip = clipLasttime;
+			if (spinClip == null)
+				spinClip = Resources.Load<AudioClip>(path);
+			clip = spinClip;
 		}
 		else
 			clip = Resources.Load<AudioClip>(path);

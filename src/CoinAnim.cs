@@ -56,12 +56,12 @@ public class CoinAnim : MonoBehaviour
             seq.AppendInterval(UserStrategy.CalculateAnimDiamond(this.numCoins) * 0.07f + 0.4f);
             seq.AppendCallback(() =>
             {
-                float num = Time.realtimeSinceStartup - this.lastTime;
+                float elapsed = Time.realtimeSinceStartup - this.lastTime;
                 int coins = this.coinCanvas.GetValue();
                 // Moves the remaining gap in proportion to elapsed time over the time left: with
                 // 0.1 s elapsed, 0.5 s left, 50 shown and 100 wanted, value is 10, so 60 is shown.
-                int value = (int)(num / this.countDownTime * (this.numCoins - coins));
-                this.countDownTime -= num;
+                int value = (int)(elapsed / this.countDownTime * (this.numCoins - coins));
+                this.countDownTime -= elapsed;
                 if (this.countDownTime <= 0f)
                     this.coinCanvas.SetValue(this.numCoins, false);
                 else

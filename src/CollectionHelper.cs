@@ -50,7 +50,7 @@ public static class CollectionHelper
     /// <summary>
     /// Picks among the dictionary's values, not its keys, by copying them into a list.
     /// </summary>
-    public static T GetRandomKey<K, T>(this IDictionary<K, T> dict, int? seed = null)
+    public static T GetRandomValue<K, T>(this IDictionary<K, T> dict, int? seed = null)
     {
         List<T> list = new List<T>();
         list.AddRange(dict.Values);
