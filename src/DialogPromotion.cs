@@ -7,7 +7,7 @@ public class DialogPromotion : MonoBehaviour
     public Sprite[] Items;
     public Text title;
     public Image icon;
-    string url;
+    string appId;
     public GameObject DialogProm;
     int index;
     bool firstLoad;
@@ -33,19 +33,19 @@ public class DialogPromotion : MonoBehaviour
             if (index == 0)
             {
                 title.text = "Chotto Escape";
-                url = "com.garvedor.chotto.escape.cutrope";
+                appId = "com.garvedor.chotto.escape.cutrope";
                 icon.sprite = Items[index];
             }
             else if (index == 1)
             {
                 title.text = "Summer Wheelie bike";
-                url = "com.garvedor.Summer.wheelie.bike2";
+                appId = "com.garvedor.Summer.wheelie.bike2";
                 icon.sprite = Items[index];
             }
             else
             {
                 title.text = "Knock Balls Halloween";
-                url = "com.garvedor.knockball.knock.balls.happy.halloween";
+                appId = "com.garvedor.knockball.knock.balls.happy.halloween";
                 icon.sprite = Items[2];
             }
         }
@@ -54,7 +54,7 @@ public class DialogPromotion : MonoBehaviour
 
     public void playNow()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=" + url);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=" + appId);
     }
     public void closePromotion()
     {
