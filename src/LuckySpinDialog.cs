@@ -319,24 +319,24 @@ public class LuckySpinDialog : DialogBase<DialogContext>
 			return;
 		}
 
-		int result100 = Random.Range(0, 100);
-		if (result100 < 35 && IsLuckySpinAdLoaded())
+		int roll = Random.Range(0, 100);
+		if (roll < 35 && IsLuckySpinAdLoaded())
 		{
 			result = LuckySpinResult.WatchAdToHint;
 		}
-		else if (result100 < 65)
+		else if (roll < 65)
 		{
 			result = LuckySpinResult.DiamondPackA;
 		}
-		else if (result100 < 85)
+		else if (roll < 85)
 		{
 			result = LuckySpinResult.DiamondPackB;
 		}
-		else if (result100 < 90)
+		else if (roll < 90)
 		{
 			result = LuckySpinResult.DiamondPackC;
 		}
-		else if (result100 < 95)
+		else if (roll < 95)
 		{
 			result = LuckySpinResult.DiamondPackD;
 		}
@@ -350,39 +350,39 @@ public class LuckySpinDialog : DialogBase<DialogContext>
 
 	float CalculateTargetAngle(LuckySpinResult spinResult)
 	{
-		float result = 0f;
+		float angle = 0f;
 		const float resultOffset = 60f;
 		switch (spinResult)
 		{
 			case LuckySpinResult.DiamondPackA:
-				result = resultOffset * 3;
+				angle = resultOffset * 3;
 				break;
 			case LuckySpinResult.DiamondPackB:
-				result = resultOffset;
+				angle = resultOffset;
 				break;
 			case LuckySpinResult.DiamondPackC:
-				result = resultOffset * 2;
+				angle = resultOffset * 2;
 				break;
 			case LuckySpinResult.DiamondPackD:
-				result = resultOffset * 5;
+				angle = resultOffset * 5;
 				break;
 			case LuckySpinResult.UseHint:
-				result = resultOffset * 4;
+				angle = resultOffset * 4;
 				break;
 			case LuckySpinResult.WatchAdToHint:
-				result = 0f;
+				angle = 0f;
 				break;
 		}
 
 		var randomOffset = resultOffset / 2f - 3f;
-		result += Random.Range(-randomOffset, randomOffset);
+		angle += Random.Range(-randomOffset, randomOffset);
 
-		if (result >= SPIN_SPEED)
+		if (angle >= SPIN_SPEED)
 		{
-			result -= 360f;
+			angle -= 360f;
 		}
 
-		return result;
+		return angle;
 	}
 
 	void Claim()
