@@ -6,7 +6,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
     public GameObject[] imageStar;
     public GameObject noThanksButton;
     public GameObject SubmitButton;
-    private int index = 0;
+    private int starCount = 0;
 
 
 
@@ -35,27 +35,27 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
 
     private void OnUpdateRateStar(AppEvent<int> evt)
     {
-        index = evt.Data;
+        starCount = evt.Data;
         UpdateRateStars();
 
-        UserBehaviorUtil.TrackUserBehavior("rate_dialog", "rate" + index, true);
+        UserBehaviorUtil.TrackUserBehavior("rate_dialog", "rate" + starCount, true);
     }
 
     private void FirstUpClick(AppEvent evt)
     {
-        if (index >= 4)
+        if (starCount >= 4)
         {
-            MessageTracking myTrac = new MessageTracking(null);
-            myTrac.Name = "rateus";
+            MessageTracking tracking = new MessageTracking(null);
+            tracking.Name = "rateus";
 
             var context = dialogContext;
-            context.SetFrom(myTrac);
+            context.SetFrom(tracking);
             SoundHelper.DialogAppear();
             CloseRateUsDialog();
             Reg.PlatformAPI.ReportEvent("rateus", "5", string.Empty);
             DialogManager.ShowDialog(DialogType.RateUsSubmitDialog, context, DialogShowOption.STACK);
         }
-        else if (index < 4 && index > 0)
+        else if (starCount < 4 && starCount > 0)
         {
             if (viewRectTransform == null)
             {
@@ -66,7 +66,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
             SubmitButton.SetActive(true);
         }
 
-        UserBehaviorUtil.TrackUserBehavior("rate_dialog", "rate" + index, true);
+        UserBehaviorUtil.TrackUserBehavior("rate_dialog", "rate" + starCount, true);
     }
 
     private void CloseRateUsDialog()
@@ -92,13 +92,13 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
 
         Reg.PlatformAPI.ContactUs();
 
-        Reg.PlatformAPI.ReportEvent("rateus", index.ToString(), string.Empty);
+        Reg.PlatformAPI.ReportEvent("rateus", starCount.ToString(), string.Empty);
         UserBehaviorUtil.TrackUserBehavior("rate_dialog", "submit", true);
     }
 
     private void UpdateRateStars()
     {
-        for (int i = 0; i < index; i++)
+        for (int i = 0; i < starCount; i++)
         {
             GameObject imageView = imageStar[i];
             if (imageView != null)
@@ -107,7 +107,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
             }
         }
 
-        for (int i = 4; i >= index; i--)
+        for (int i = 4; i >= starCount; i--)
         {
             GameObject imageView = imageStar[i];
             if (imageView != null)
