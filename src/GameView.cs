@@ -363,14 +363,14 @@ public class GameView : MonoBehaviour
             }
         }
 
-        string userLessLetters = string.Empty;
+        string uselessLetters = string.Empty;
         for (int i = 0; i < userAnswer.Length; i++)
         {
             if (allCorrectLetter.Contains(userAnswer[i]))
             {
                 if (!correctAnswer.Contains(userAnswer[i]))
                 {
-                    userLessLetters += userAnswer[i];
+                    uselessLetters += userAnswer[i];
                 }
 
                 continue;
@@ -387,13 +387,13 @@ public class GameView : MonoBehaviour
             else
             {
                 result.PutCharState(i, ColorState.GRAY);
-                userLessLetters += userAnswer[i];
+                uselessLetters += userAnswer[i];
             }
         }
 
-        if (!string.IsNullOrEmpty(userLessLetters))
+        if (!string.IsNullOrEmpty(uselessLetters))
         {
-            operatingZone.SetUserlessLetters(userLessLetters);
+            operatingZone.SetUselessLetters(uselessLetters);
         }
     }
 

@@ -58,7 +58,7 @@ public class OperatingZone : MonoBehaviour
         // Letters of earlier wrong words that are not in the answer stay grey.
         foreach (var answerState in progressInfo.UserAnswerStates)
         {
-            SetUserlessLetters(new string(answerState.Word.Where(c => !progressInfo.Answer.Contains(c)).ToArray()));
+            SetUselessLetters(new string(answerState.Word.Where(c => !progressInfo.Answer.Contains(c)).ToArray()));
         }
     }
 
@@ -83,7 +83,7 @@ public class OperatingZone : MonoBehaviour
         }
     }
 
-    public void SetUserlessLetters(string letters)
+    public void SetUselessLetters(string letters)
     {
         foreach (var box in letterBoxes)
         {
