@@ -36,8 +36,8 @@ public class VideoRewardUtil : MonoSingleton<VideoRewardUtil>
             var timeSpan = DateTime.Now - loadedTime;
             if (timeSpan.TotalSeconds >= recoveryInterval)
             {
-                var tmp = Count - (int)(timeSpan.TotalSeconds / recoveryInterval);
-                UpdateCount(tmp);
+                var value = Count - (int)(timeSpan.TotalSeconds / recoveryInterval);
+                UpdateCount(value);
                 loadedTime = loadedTime.AddSeconds((int)(timeSpan.TotalSeconds / recoveryInterval) * recoveryInterval);
                 if (Count <= 0)
                 {
@@ -54,17 +54,17 @@ public class VideoRewardUtil : MonoSingleton<VideoRewardUtil>
     public void AdjustCounterOnWatching()
     {
         isCountingDown = false;
-        var tmp = Count;
+        var value = Count;
         var timeSpan = DateTime.Now - loadedTime;
         if (timeSpan.TotalSeconds >= recoveryInterval)                      //先恢复，经过了一个时间单位才给+1
         {
-            tmp -= (int)(timeSpan.TotalSeconds / recoveryInterval);
-            UpdateCount(tmp);
+            value -= (int)(timeSpan.TotalSeconds / recoveryInterval);
+            UpdateCount(value);
         }
         else
         {
-            tmp++;
-            UpdateCount(tmp);
+            value++;
+            UpdateCount(value);
         }
     }
 
@@ -74,9 +74,9 @@ public class VideoRewardUtil : MonoSingleton<VideoRewardUtil>
         {
             value = 0;
         }
-        else if(value > 6)
+        else if(value > CountThreshold)
         {
-            value = 6;
+            value = CountThreshold;
         }
         if (value != Count)
         {
