@@ -7,9 +7,9 @@ public class ReturnPictureIndex : MonoBehaviour ,IPointerUpHandler
     public int index;
     public void ReturnIndex()
     {
-        float np = this.GetComponent<Slider>().value*5;
+        float stars = this.GetComponent<Slider>().value*5;
       
-        this.index = Mathf.CeilToInt(np);
+        this.index = Mathf.CeilToInt(stars);
         Reg.EventDispatcher.DispatchEvent(AppEventType.UpdateRateStar, index);
     }
 

@@ -22,10 +22,10 @@ public class VideoController
      
     }   
 
-    public bool TryLookVideo(string sou)
+    public bool TryLookVideo(string source)
     {
         bool result = false;
-        if (IsLoaded(sou))
+        if (IsLoaded(source))
         {
             result = true;
             AdManager.Instance.ShowRewardVideo();
@@ -33,10 +33,10 @@ public class VideoController
         return result;
     }
 
-    public bool IsLoaded(String sou)
+    public bool IsLoaded(String source)
     {
         bool result = false;
-        AppHintRewardAd instance = GetVideoInstance(sou);           
+        AppHintRewardAd instance = GetVideoInstance(source);           
         if (instance != null)
         {
             result = true;
@@ -44,7 +44,7 @@ public class VideoController
         return result;
     }
 
-    private AppHintRewardAd GetVideoInstance(string sou)
+    private AppHintRewardAd GetVideoInstance(string source)
     {
         if (AdManager.Instance.isloadreward()) return new AppHintRewardAd();
         return null;
