@@ -61,12 +61,10 @@ public class WordPreviewer : MonoBehaviour
 
         var hintChars = progressInfo.HintLetter;
 
-        var hintChar_strLen = hintChars.Length;
-
         var hasAddString = string.Empty;
 
 
-        for (int x = 0; x < hintChar_strLen; x++)
+        for (int x = 0; x < hintChars.Length; x++)
         {
             var letter = hintChars[x];
             if (!hasAddString.Contains(letter))
@@ -95,11 +93,11 @@ public class WordPreviewer : MonoBehaviour
             }
 
         }
-        float x1 = (containerOriginalSize.x - (count - 1) * 10) / count;
-        x1 = Mathf.Min(containerOriginalSize.y, x1);
-        var y = x1 + 8;
-        gap = (containerOriginalSize.x - x1 * count) / (count - 1);
-        cellSize = new Vector2(x1, y);
+        float cellWidth = (containerOriginalSize.x - (count - 1) * 10) / count;
+        cellWidth = Mathf.Min(containerOriginalSize.y, cellWidth);
+        var cellHeight = cellWidth + 8;
+        gap = (containerOriginalSize.x - cellWidth * count) / (count - 1);
+        cellSize = new Vector2(cellWidth, cellHeight);
         for (int i = 0; i < count; ++i)
         {
             var cell = Instantiate(letterCellPrefab).GetComponent<PreviewLetterCell>();
@@ -115,8 +113,8 @@ public class WordPreviewer : MonoBehaviour
 
             letterCells.Add(cell);
         }
-        containerTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, x1 * count + gap * (count - 1));
-        containerTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y);
+        containerTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, cellWidth * count + gap * (count - 1));
+        containerTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, cellHeight);
         Layout();
         UpdateCursor();
     }
@@ -249,25 +247,25 @@ public class WordPreviewer : MonoBehaviour
 
     public void OnLetterBackSpace(AppEvent<int> eve)
     {
-        var ct = eve.Data;
+        var index = eve.Data;
 
-        if (ct >= currentLetterIndex)
+        if (index >= currentLetterIndex)
         {
             return;
         }
-        var belast = currentLetterIndex;
-        currentLetterIndex = ct;
+        var lastIndex = currentLetterIndex;
+        currentLetterIndex = index;
 
-        for (var i = ct; i < belast; i++)
+        for (var i = index; i < lastIndex; i++)
         {
             letterCells[i].SetLetter(allLetterInfos[i]);
         }
 
         UpdateCursor();
 
-        if (belast < letterCells.Count)
+        if (lastIndex < letterCells.Count)
         {
-            var dirty = letterCells[belast];
+            var dirty = letterCells[lastIndex];
             dirty.SetLetter(dirty.LetterInfo);
         }
     }
