@@ -136,11 +136,11 @@ public class WordOperationAnswerGuide : MonoBehaviour
             {
                 var cell = cells[i];
                 var truth = boxesOfSeq[i].LetterInfo.Letter.ToString();
-                var answerWord = (cell.LetterInfo == null) ? string.Empty : cell.LetterInfo.Letter.ToString();
-                var isEmpty = string.IsNullOrEmpty(answerWord.ToString());
-                if (isEmpty || !answerWord.Equals(truth))
+                var enteredLetter = (cell.LetterInfo == null) ? string.Empty : cell.LetterInfo.Letter.ToString();
+                var isEmpty = string.IsNullOrEmpty(enteredLetter);
+                if (isEmpty || !enteredLetter.Equals(truth))
                 {
-                    if(!isEmpty && !answerWord.Equals(truth))
+                    if(!isEmpty && !enteredLetter.Equals(truth))
                     {
                         break;
                     }
