@@ -108,10 +108,10 @@ public class WordLine : MonoBehaviour
 	public void Layout()
 	{
 		var singleLineLeftBoundary = (CellSize.x - CellSize.x * NumOfCells - Gap * (NumOfCells - 1)) * 0.5f;
-        for (int l = 0; l < NumOfCells; ++l)
+        for (int i = 0; i < NumOfCells; ++i)
 		{
-			var cell = letterCells[l];
-			cell.MyTransform.anchoredPosition = new Vector2(singleLineLeftBoundary + l * (CellSize.x + Gap), CellSize.y * 0.5f);
+			var cell = letterCells[i];
+			cell.MyTransform.anchoredPosition = new Vector2(singleLineLeftBoundary + i * (CellSize.x + Gap), CellSize.y * 0.5f);
 		}
 	}
 
