@@ -79,7 +79,7 @@ public class LevelProgressInfo
 		// Letters
 		if (string.IsNullOrEmpty(levelVO.GiveLetters))
 		{
-			var letters = StringUtil.UniquedLength(levelVO.Answer);
+			var letters = StringUtil.UniqueLetters(levelVO.Answer);
 			var supplyCount = levelVO.LettersNum - letters.Length;
 			for (int i = 0; i < supplyCount; i++)
 			{

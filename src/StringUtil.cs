@@ -14,7 +14,7 @@ public static class StringUtil
     /// <summary>
     /// The string with each letter kept once, in order of first appearance: "APPLE" gives "APLE".
     /// </summary>
-    public static string UniquedLength(string str)
+    public static string UniqueLetters(string str)
     {
         return new string(str.Distinct().ToArray());
     }
