@@ -27,33 +27,33 @@ public class GameProgress : MonoBehaviour
     {
         var remainLength = ObjectManager.TotalTunnelLength - ObjectManager.CurrentTunnelLength;
         transitTime = Mathf.Ceil(remainLength / toolVo.Speed);
-        var from = string.Empty;
+        var unit = string.Empty;
         float speed;
         float passedLength;
 
         if (GameData.MaxPassedLevel <= 41)
         {
-            from = "inch";
+            unit = "inch";
             speed = toolVo.Speed;
             passedLength = ObjectManager.CurrentTunnelLength;
         }
         else if (GameData.MaxPassedLevel <= 71)
         {
-            from = "feet";
+            unit = "feet";
             speed = toolVo.Speed / 12;
             passedLength = ObjectManager.CurrentTunnelLength / 12;
         }
         else
         {
-            from = "yard";
+            unit = "yard";
             speed = toolVo.Speed / 36;
             passedLength = ObjectManager.CurrentTunnelLength / 36;
         }
 
         speed = (float) System.Math.Round(speed, 2);
         passedLength = (float) System.Math.Round(passedLength);
-        todayProgressStr = string.Format("Today's progress: <color=#3befff>{0}</color> {1}.", speed, from);
-        overallProgressStr = string.Format("Overall progress: <color=#fdd906>{0}</color> {1}.", passedLength, from);
+        todayProgressStr = string.Format("Today's progress: <color=#3befff>{0}</color> {1}.", speed, unit);
+        overallProgressStr = string.Format("Overall progress: <color=#fdd906>{0}</color> {1}.", passedLength, unit);
         estimatedTimeStr = string.Format("Estimated: <color=#b082e9>{0}</color> days complete.", transitTime);
     }
 

@@ -112,14 +112,14 @@ public static class GuideManager
         }
         else
         {
-            var left = groupVo.GetStep(record.StepId);
-            if (left.ResetId > groupVo.EndStepId)
+            var currentStep = groupVo.GetStep(record.StepId);
+            if (currentStep.ResetId > groupVo.EndStepId)
             {
                 record.StepId = groupVo.EndStepId;
             }
             else
             {
-                record.StepId = left.ResetId;
+                record.StepId = currentStep.ResetId;
             }
         }
 
