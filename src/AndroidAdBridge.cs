@@ -131,7 +131,7 @@ public class AndroidAdBridge : MonoBehaviour
 	/// </summary>
 	public void OnVideoShown()
 	{
-		SoundHelper.StopBackgound();
+		SoundHelper.StopBackground();
 	}
 
 	public void OnVideoClosed()

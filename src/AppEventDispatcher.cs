@@ -27,7 +27,7 @@ public class AppEventDispatcher : IDisposable
 	}
 
 	public string Name { get; protected set; }
-	protected Dictionary<AppEventType, List<ListenerContext>> eventListners;
+	protected Dictionary<AppEventType, List<ListenerContext>> eventListeners;
 	/// <summary>
 	/// DeclaredOnly means a listener method must be declared on the context's own type; inherited
 	/// methods are not found.
@@ -43,7 +43,7 @@ public class AppEventDispatcher : IDisposable
 		BindingFlags.Static |
 		BindingFlags.Instance |
 		BindingFlags.DeclaredOnly;
-		eventListners = new Dictionary<AppEventType, List<ListenerContext>>();
+		eventListeners = new Dictionary<AppEventType, List<ListenerContext>>();
 	}
 
 	~AppEventDispatcher ()
@@ -53,11 +53,11 @@ public class AppEventDispatcher : IDisposable
 
 	public void AddEventListener(AppEventType type, string method, object context, bool isStatic = false)
 	{
-		if (eventListners == null)
-			eventListners = new Dictionary<AppEventType, List<ListenerContext>>();
+		if (eventListeners == null)
+			eventListeners = new Dictionary<AppEventType, List<ListenerContext>>();
 		
 		List<ListenerContext> contexts;
-		if (eventListners.TryGetValue(type, out contexts))
+		if (eventListeners.TryGetValue(type, out contexts))
 		{
 			// Adding the same method, context and static flag again is ignored, so each listener
 			// runs at most once per dispatch.
@@ -66,17 +66,17 @@ public class AppEventDispatcher : IDisposable
 		}
 		else
 		{
-			eventListners[type] = new List<ListenerContext> () { new ListenerContext () { method = method, context = context, isStatic = isStatic } };
+			eventListeners[type] = new List<ListenerContext> () { new ListenerContext () { method = method, context = context, isStatic = isStatic } };
 		}
 	}
 
 	public void RemoveEventListener(AppEventType type, string method = null, object context = null, bool isStatic = false)
 	{
-		if (eventListners == null)
+		if (eventListeners == null)
 			return;
 
 		List<ListenerContext> contexts;
-		if (eventListners.TryGetValue(type, out contexts))
+		if (eventListeners.TryGetValue(type, out contexts))
 		{
 			if (method != null)
 			{
@@ -97,12 +97,12 @@ public class AppEventDispatcher : IDisposable
 
 	public void RemoveAllEventListeners()
 	{
-		if (eventListners == null)
+		if (eventListeners == null)
 			return;
 		
-		foreach (var pair in eventListners)
+		foreach (var pair in eventListeners)
 			RemoveEventListener(pair.Key);
-		eventListners.Clear();
+		eventListeners.Clear();
 	}
 
 	public void DispatchEvent<T>(T evt) where T : AppEvent
@@ -110,7 +110,7 @@ public class AppEventDispatcher : IDisposable
 		AppEventType type = evt.Type;
 
 		List<ListenerContext> contexts;
-		if (eventListners.TryGetValue(type, out contexts))
+		if (eventListeners.TryGetValue(type, out contexts))
 		{
 			// j counts live listeners and packs them forward as i scans. For example, [A, null, B]
 			// runs A, skips null, moves B to slot 1, and then trims the list to [A, B].
@@ -190,7 +190,7 @@ public class AppEventDispatcher : IDisposable
 			RemoveAllEventListeners();
 		}
 
-		eventListners = null;
+		eventListeners = null;
 
 		disposed = true;
 	}

@@ -20,10 +20,10 @@ public class BurrowAnimDialog : DramaDialog
     public override void Initialize(DialogContext context)
     {
         base.Initialize(context);
-        DoBgTranstion();
+        DoBgTransition();
     }
 
-    private void DoBgTranstion()
+    private void DoBgTransition()
     {
         Sequence sequence = DOTween.Sequence();
         sequence.AppendInterval(0.2f);

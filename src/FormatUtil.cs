@@ -2,9 +2,9 @@ using UnityEngine;
 
 public static class FormatUtil
 {
-    public static string FormatGold(string foramt, int value)
+    public static string FormatGold(string format, int value)
     {
-        return string.Format(foramt, value);
+        return string.Format(format, value);
     }
 
     public static string FormatGold(int value)

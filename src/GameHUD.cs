@@ -78,7 +78,7 @@ public class GameHUD : MonoBehaviour
         this.backButton.gameObject.SetActive(GuideManager.IsAllGuidesCompleted || currentLevelOrder >= 3);
         this.shuffleButton.gameObject.SetActive(UserStrategy.ShouldShowShuffleBtn(currentLevelOrder));
         this.hintButton.gameObject.SetActive(UserStrategy.ShouldShowHintBtn(currentLevelOrder));
-        this.howplayButton.gameObject.SetActive(UserStrategy.ShouldHowToPlayBtn(currentLevelOrder));
+        this.howplayButton.gameObject.SetActive(UserStrategy.ShouldShowHowToPlayBtn(currentLevelOrder));
         this.freeButton.gameObject.SetActive(UserStrategy.ShouldShowFreeHintBtn(currentLevelOrder));
         this.luckySpinButton.gameObject.SetActive(UserStrategy.ShouldShowLuckySpinBtn(currentLevelOrder));
     }

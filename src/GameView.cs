@@ -30,7 +30,7 @@ public class GameView : MonoBehaviour
     private bool _freeze;
     private bool _isHandlingInput;
     private int currentLevelWrongNum;
-    private int luckSpinShowContion;
+    private int luckySpinShowCondition;
 
     private Vector2 originalWordPreviewerSize;
 
@@ -149,7 +149,7 @@ public class GameView : MonoBehaviour
     {
         // 免费钻石获取状态初始化
         isFreeCoinRewarded = false;
-        luckSpinShowContion = UnityEngine.Random.Range(5, 8);
+        luckySpinShowCondition = UnityEngine.Random.Range(5, 8);
         currentLevelWrongNum = 0;
 
         // 1. 更新关卡标题与序号
@@ -301,10 +301,10 @@ public class GameView : MonoBehaviour
             return result;
         }
 
-        if (UserStrategy.IsDnyamicAnswer(currentLevelOrder))
+        if (UserStrategy.IsDynamicAnswer(currentLevelOrder))
         {
-            correctAnswer = UserStrategy.GetDnaymicAnswer(currentLevelOrder, userAnswer);
-            UserStrategy.DoneDnaymicAnswer(currentLevelOrder);
+            correctAnswer = UserStrategy.GetDynamicAnswer(currentLevelOrder, userAnswer);
+            UserStrategy.DoneDynamicAnswer(currentLevelOrder);
         }
 
         if (userAnswer.Equals(correctAnswer))
@@ -463,22 +463,22 @@ public class GameView : MonoBehaviour
 
         var showLuckySpin = CurrencyManager.DiamondCount < 300;
 
-        // 在玩到luckSpinShowContion - 3 时， 如果玩家钻石少于300， 开始加载广告
-        if (currentLevelWrongNum == luckSpinShowContion - 3 && showLuckySpin)
+        // 在玩到luckySpinShowCondition - 3 时， 如果玩家钻石少于300， 开始加载广告
+        if (currentLevelWrongNum == luckySpinShowCondition - 3 && showLuckySpin)
         {
             AdManager.Instance.isloadreward();
         }
 
-        // 如果错误次数达到了luckSpinShowContion,显示LuckySpinBtn
-        if (currentLevelWrongNum >= luckSpinShowContion && currentLevelOrder > 3 && showLuckySpin)
+        // 如果错误次数达到了luckySpinShowCondition,显示LuckySpinBtn
+        if (currentLevelWrongNum >= luckySpinShowCondition && currentLevelOrder > 3 && showLuckySpin)
         {
             hud.ShowLuckySpinButton();
             currentLevelWrongNum = 0;
 
             // 设置新的展示基数
-            var floor = ((luckSpinShowContion - 1) / 10 + 1) * 10 + 1;
+            var floor = ((luckySpinShowCondition - 1) / 10 + 1) * 10 + 1;
             var ceiling = floor + 10;
-            luckSpinShowContion = UnityEngine.Random.Range(floor, ceiling);
+            luckySpinShowCondition = UnityEngine.Random.Range(floor, ceiling);
         }
     }
 

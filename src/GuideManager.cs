@@ -56,7 +56,7 @@ public static class GuideManager
         }
     }
 
-    public static void Resigter(string groupKey, GuideObject guideObject)
+    public static void Register(string groupKey, GuideObject guideObject)
     {
         guideDict[groupKey] = guideObject;
     }

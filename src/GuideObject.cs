@@ -17,7 +17,7 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject
     {
         GroupVo = GuideManager.GetGroup(GroupKey);
         guideRecord = GuideManager.GetGuideRecord(GroupKey);
-        GuideManager.Resigter(GroupKey, this);
+        GuideManager.Register(GroupKey, this);
     }
 
     protected virtual void OnDestroy()
@@ -127,7 +127,7 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject
         Show(maskPosition, target, null, maskScaleValue, new MessageTracking(null, null) { Name = from });
     }
 
-    public void ShowWithHandPostion(Vector3 maskPosition, Vector3? handPosition, float maskScaleValue = 3f, string from = null)
+    public void ShowWithHandPosition(Vector3 maskPosition, Vector3? handPosition, float maskScaleValue = 3f, string from = null)
     {
         Show(maskPosition, null, handPosition, maskScaleValue, new MessageTracking(null, null) { Name = from });
     }

@@ -40,7 +40,7 @@ public class GuideOperatingZone : MonoBehaviour
         this.progressInfo = info;
     }
 
-    public void StartGuide(List<LetterBox> boxs)
+    public void StartGuide(List<LetterBox> boxes)
     {
         if (tweener != null)
         {
@@ -48,7 +48,7 @@ public class GuideOperatingZone : MonoBehaviour
             tweener = null;
         }
         this.guideStep = -1;
-        this.letterBoxes = boxs;
+        this.letterBoxes = boxes;
         this.guideHand.gameObject.SetActive(true);
         this.guideHand2.gameObject.SetActive(false);
         MoveToNextGuideLetter(null);
@@ -78,7 +78,7 @@ public class GuideOperatingZone : MonoBehaviour
             this.panel.gameObject.SetActive(true);
             this.panel.alpha = 1;
             this.guideStep = -1;
-            StarTipText("Two yellow squares with wrong place, so swap them.");
+            StartTipText("Two yellow squares with wrong place, so swap them.");
             isCustomHandSequence = true;
             MoveToNextGuideLetter(null);
         }
@@ -169,7 +169,7 @@ public class GuideOperatingZone : MonoBehaviour
     }
 
 
-    private void StarTipText(string msg)
+    private void StartTipText(string msg)
     {
         guideTipText.gameObject.SetActive(true);
         TextUpdateAnimation textUpdateAnimation = guideTipText.GetComponent<TextUpdateAnimation>();

@@ -60,7 +60,7 @@ public class HomeController : SceneBaseController<SceneContext>
 		{
 			this.normalBg.gameObject.SetActive(true);
 			this.finishBg.gameObject.SetActive(false);
-			this.DisPlayEscapeObjects();
+			this.DisplayEscapeObjects();
 		}
 		this.RegisterUIEvents();
 		this.ShowPlayButtonAnim();
@@ -71,7 +71,7 @@ public class HomeController : SceneBaseController<SceneContext>
 		}
 		else
 		{
-			SoundHelper.StopBackgound();
+			SoundHelper.StopBackground();
 		}
 	}
 
@@ -96,7 +96,7 @@ public class HomeController : SceneBaseController<SceneContext>
 		this.shopButton.onClick.RemoveAllListeners();
 	}
 
-	private void DisPlayEscapeObjects()
+	private void DisplayEscapeObjects()
 	{
 		int toolId = ObjectManager.GetToolId(GameData.MaxPassedLevel + 1);
 		if (!CollectionHelper.IsNullOrEmpty<Tool>(this.escapeTools))

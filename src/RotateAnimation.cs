@@ -5,7 +5,7 @@ public class RotateAnimation : MonoBehaviour
     public float speed = -75f;
 
     private float lastTime = 0;
-    private bool isCancled;
+    private bool isCancelled;
     // Use this for initialization
     void Start()
     {
@@ -15,7 +15,7 @@ public class RotateAnimation : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (isCancled)
+        if (isCancelled)
         {
             return;
         }
@@ -26,6 +26,6 @@ public class RotateAnimation : MonoBehaviour
 
     public void StopAnim()
     {
-        isCancled = true;
+        isCancelled = true;
     }
 }

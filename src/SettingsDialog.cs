@@ -113,7 +113,7 @@ public class SettingsDialog : DialogBase<DialogContext>
         if (GameOptions.Instance.IsBgMusicOn)
         {
             GameOptions.Instance.IsBgMusicOn = false;
-            SoundHelper.StopBackgound();
+            SoundHelper.StopBackground();
             UserBehaviorUtil.TrackUserBehavior("setting", "music_off", true);
         }
         else

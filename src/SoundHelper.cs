@@ -57,7 +57,7 @@ public static class SoundHelper
         }
     }
 
-    public static void StopBackgound()
+    public static void StopBackground()
     {
         AudioManager.Instance.StopWordBackgroundMusic();
         AudioManager.Instance.StopMergeBackgroundMusic();

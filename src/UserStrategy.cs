@@ -301,7 +301,7 @@ public class UserStrategy
     /// </summary>
     /// <param name="level"></param>
     /// <returns></returns>
-    public static bool ShouldHowToPlayBtn(int level)
+    public static bool ShouldShowHowToPlayBtn(int level)
     {
         return level > 3;
     }
@@ -326,7 +326,7 @@ public class UserStrategy
 
     #endregion
 
-    public static bool IsDnyamicAnswer(int level)
+    public static bool IsDynamicAnswer(int level)
     {
         return false;   //发现对于某些关卡来说该功能会产生不良影响，暂时这么处理。
     }
@@ -335,13 +335,13 @@ public class UserStrategy
     /// 进入游戏时还未通关有这个动态问题的关卡调用，表明已经进入该关卡
     /// </summary>
     /// <param name="level"></param>
-    public static void DoneDnaymicAnswer(int level)
+    public static void DoneDynamicAnswer(int level)
     {
         CPlayerPrefs.SetBool(PREF_KEY_IS_DONE_DYNAMIC_ANSWER_LEVEL_ + level, true);
         CPlayerPrefs.Save();
     }
 
-    public static string GetDnaymicAnswer(int level, string current)
+    public static string GetDynamicAnswer(int level, string current)
     {
         string result = current;
         if (!CPlayerPrefs.GetBool(PREF_KEY_IS_DONE_DYNAMIC_ANSWER_LEVEL_ + level, false))     //首次进入关卡，保存对应的数据

@@ -72,7 +72,7 @@ public class WordOperationAnswerGuide : MonoBehaviour
     private void Update()
     {
         if (!isForce)
-            if (!CanShow || GameData.CurrentLevel <= 3 || GameData.CurrentLevel > 10 || UserStrategy.IsDnyamicAnswer(GameData.CurrentLevel))
+            if (!CanShow || GameData.CurrentLevel <= 3 || GameData.CurrentLevel > 10 || UserStrategy.IsDynamicAnswer(GameData.CurrentLevel))
             {
                 return;
             }

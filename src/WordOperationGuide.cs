@@ -44,7 +44,7 @@ public class WordOperationGuide : MonoBehaviour
 
     private void Update()
     {
-        if (GameData.CurrentLevel <= 10 && !UserStrategy.IsDnyamicAnswer(GameData.CurrentLevel))
+        if (GameData.CurrentLevel <= 10 && !UserStrategy.IsDynamicAnswer(GameData.CurrentLevel))
             return;
 
         if (!IsActive || IsPaused)

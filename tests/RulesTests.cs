@@ -148,7 +148,7 @@ public class RulesTests
         public List<string> Log;
         public override void OnEnter() { Log.Add("enter " + StateId); }
         public override void OnExit() { Log.Add("exit " + StateId); }
-        public override void OnUpdate(float passeTime) { Log.Add("update " + StateId); }
+        public override void OnUpdate(float passedTime) { Log.Add("update " + StateId); }
     }
 
     [Fact]

@@ -37,7 +37,7 @@ namespace FSM
 
 		}
 
-		public virtual void OnUpdate(float passeTime)
+		public virtual void OnUpdate(float passedTime)
 		{
 		}
 
