@@ -82,7 +82,7 @@ public class GuideOperatingZone : MonoBehaviour
             isCustomHandSequence = true;
             MoveToNextGuideLetter(null);
         }
-        else if (step == 2)
+        else if (step == (int)GuideModule.OperatingTipsClicked)
         {
             HideGuide();
         }
