@@ -107,10 +107,9 @@ public class ExtraWordsZone : MonoBehaviour {
     }
 
     public void AppendAnswer(UserAnswerState answerState) {
-        int index = currentIndex + 1;
         ++currentIndex;
 
-        if (index >= maxLines) {
+        if (currentIndex >= maxLines) {
             ++maxLines;
             var line = UnityEngine.Object.Instantiate(wordLinePrefab);
             line.SetParent(this.containerTransform);

@@ -409,7 +409,6 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
         {
             return;
         }
-        MessageTracking tracking = dialogContext.From;
         if (isChapterEnd)
         {
             // A chapter end doubles the level reward: 5 diamonds becomes 10, and the dialog moves

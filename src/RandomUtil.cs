@@ -9,8 +9,7 @@ public static class RandomUtil
     //返回随机0-1
     public static bool GetBool(float value = 0.5f)
     {
-        System.Random rnd = new System.Random();
-        return GetBool(rnd, value);
+        return GetBool(new System.Random(), value);
     }
 
     public static bool GetBool(this System.Random random, float value = 0.5f)
@@ -20,8 +19,7 @@ public static class RandomUtil
 
     public static T GetRandomItem<T>(this ICollection<T> source, params int[] excludes)
     {
-        int index;
-        return source.GetRandomItem(out index, excludes);
+        return source.GetRandomItem(out _, excludes);
     }
 
     public static T GetRandomItem<T>(this ICollection<T> source, out int index, params int[] excludes)

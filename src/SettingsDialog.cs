@@ -53,7 +53,7 @@ public class SettingsDialog : DialogBase<DialogContext>
 
         this.canvasGroup.alpha = 0;
         this.viewRectTransform.localScale = new Vector3(0.25f, 0.3f, 1);
-        var tweener = DOTween.Sequence()
+        DOTween.Sequence()
             .Append(this.canvasGroup.DOFade(1, 0.15f))
             .Append(viewRectTransform.DOScale(originViewScaleValue, 0.5f).SetEase(Ease.OutBack));
 
