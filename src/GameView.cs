@@ -533,13 +533,12 @@ public class GameView : MonoBehaviour
             UserBehaviour.Instance.GetUseHintCount(currentLevelOrder));
         Reg.PlatformAPI.ReportRealTimeEvent("level_finish", GameData.GetLevelName(currentLevelOrder), labels);
         // firebase 埋点
-        string event_name = "level_finish";
         JSONObject extra = new JSONObject();
         extra.Add("level_name", GameData.GetLevelName(currentLevelOrder));
         extra.Add("illegal", UserBehaviour.Instance.GetIllegalCount(currentLevelOrder));
         extra.Add("wrong", UserBehaviour.Instance.GetWrongCount(currentLevelOrder));
         extra.Add("use_hint_count", UserBehaviour.Instance.GetUseHintCount(currentLevelOrder));
-        FirebaseAnalyticsUtil.SendEvent(event_name, extra.ToString());
+        FirebaseAnalyticsUtil.SendEvent(FireBaseEventName.EVENT_LEVEL_FINISH, extra.ToString());
         UserBehaviour.Instance.Reset();
     }
 
